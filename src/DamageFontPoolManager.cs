@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class DamageFontPoolManager : MonoBehaviour
+{
+    public RectTransform myTrf;
+    public DamageFont poolObject;
+    public List<DamageFont> poolList;
+    /// <summary>
+    /// Takes the oldest pooled instance, or creates a new instance parented here when the pool is
+    /// empty; the pool never refuses.
+    /// </summary>
+    public DamageFont PopObject() {
+        DamageFont tmpLine;
+        if (poolList.Count == 0) {
+            GameObject t = Instantiate(poolObject.gameObject);
+            tmpLine = t.GetComponent<DamageFont>();
+            tmpLine.transform.SetParent(transform);
+        } else {
+            tmpLine = poolList[0];
+            poolList.RemoveAt(0);
+        }
+        return tmpLine;
+    }
+
+    /// <summary>
+    /// Re-parents under myTrf before storing. Pushing the same object twice would list it twice.
+    /// </summary>
+    public void PushObject(DamageFont pushedObject) {
+        pushedObject.myTrf.parent = myTrf;
+        poolList.Add(pushedObject);
+    }
+}
