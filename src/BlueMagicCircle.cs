@@ -91,7 +91,7 @@ public class BlueMagicCircle : AIObject
     {
         // When the game is not running, the stun, particle and sound are skipped, but the loop
         // still waits between targets.
-        if (GameManager.GetInstance.gameState == GameState.isRunning)
+        if (GameManager.GetInstance.gameState == GameState.Gaming)
         {
             var targetposition = targetUnit.myTrf.position;
             targetposition.y = 0;

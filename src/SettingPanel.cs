@@ -40,7 +40,7 @@ public class SettingPanel : MonoBehaviour {
             return;
         }
 
-        if (Singleton<GameManager>.GetInstance.gameState == GameState.GAMING)
+        if (Singleton<GameManager>.GetInstance.gameState == GameState.Gaming)
         {
             // Pausing with timeScale 0 also freezes scaled tweens and waits; SettingPanelOff
             // restores 1.

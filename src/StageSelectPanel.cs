@@ -241,7 +241,7 @@ public class StageSelectPanel : MonoBehaviour
             }
             // The exit direction depends on which panel is showing; the scene loads only after the
             // last, most delayed tween finishes.
-            if (myTitleUiPanel.myTitleUIPannelState == TitleUIPannelState.StagePanel)
+            if (myTitleUiPanel.myTitleUIPannelState == TitleUIPannelState.StageSelect)
             {
                 stagePanelTrf.DOAnchorPosX(-2048, sceneMoveTweenDur, false).SetEase(Ease.InBack);
                 fixingPanelTrf.DOAnchorPosX(2048, sceneMoveTweenDur, false).SetEase(Ease.InBack).SetDelay(0.1f);

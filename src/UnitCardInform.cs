@@ -141,6 +141,6 @@ public struct DropCardColors
 #region ENUM
 public enum ColorEnum
 {
-    Green,blue,Red,Purple,wide
+    Red,Yellow,Blue,Green
 }
 #endregion

@@ -185,7 +185,7 @@ public class UpgradePanel : MonoBehaviour
 
     public void ChangeModeOff(int cardCategory)
     {
-        myUpgradePanelState = UpgradePanelState.Idle;
+        myUpgradePanelState = UpgradePanelState.Normal;
         for (int i = 0; i < upgradeCardButtonPanels[cardCategory].upgradeCardButtons.Length; i++)
         {
             upgradeCardButtonPanels[cardCategory].upgradeCardButtons[i].ChangeButtonImageOff();

@@ -1,0 +1,6 @@
+public enum AICannonState
+{
+    Search,
+    Attack,
+    Death
+}

@@ -1,0 +1,5 @@
+public enum AiGreenTreeState
+{
+    Attacking,
+    idle
+}

@@ -1,0 +1,8 @@
+namespace Percent.View
+{
+    public enum ScreenOrientation
+    {
+        VERTICAL,
+        HORIZONTAL
+    }
+}

@@ -1,0 +1,5 @@
+public enum TitleUIPannelState
+{
+    StageSelect,
+    Upgrade
+}
