@@ -174,7 +174,8 @@ namespace Host
         }
 
         /// <summary>
-        /// Red hits an area, Blue one target, Yellow shoots (a head missile while small or middle,
+        /// The animator sits on a model child, so its clip events reach AnimationFunctions, which
+        /// relays them to the unit's components. Red hits an area, Blue one target, Yellow shoots (a head missile while small or middle,
         /// a straight missile when big) and Green blows itself up with poison.
         /// </summary>
         AIObject Unit(GameObject go, UnitInfo info, ColorEnum color, int size)
@@ -183,9 +184,10 @@ namespace Host
             AIUnit ai = go.AddComponent<AIUnit>();
             Attacker attacker = go.AddComponent<Attacker>();
             DestroyableUnit unit = Destroyable(go, info, ai, 1f + 0.5f * size, 100);
-            Animator animator = go.AddComponent<Animator>();
+            GameObject model = GameRoot.Child("Model", go.transform);
+            Animator animator = model.AddComponent<Animator>();
             animator.runtimeAnimatorController = unitController;
-            AnimationFunctions functions = go.AddComponent<AnimationFunctions>();
+            AnimationFunctions functions = model.AddComponent<AnimationFunctions>();
             ai.myColor = color;
             ai.sizeLevel = size;
             ai.myAttacker = attacker;
@@ -194,7 +196,7 @@ namespace Host
             ai.myTrf = go.transform;
             ai.myHeadTrf = head;
             ai.myDestroyalbeUnit = unit;
-            ai.myRen = go.AddComponent<SkinnedMeshRenderer>();
+            ai.myRen = model.AddComponent<SkinnedMeshRenderer>();
             ai.playerMesh = new Mesh { name = "Player" + go.name };
             ai.enemyMesh = new Mesh { name = "Enemy" + go.name };
             ai.myNavAgent = go.AddComponent<NavMeshAgent>();

@@ -8,12 +8,12 @@ public class Cannon : MonoBehaviour
 
 
     /// <summary>
-    /// Spawns a copy of go_bullet at startTr, then calls Shoot with the start and end positions.
+    /// Spawns a copy of go_bullet at startTr and shoots the copy from the start to the end position.
     /// </summary>
     public void Shooting()
     {
-        Instantiate(go_bullet, startTr.position, Quaternion.identity);
-        RedBullet bullet = go_bullet.GetComponent<RedBullet>();
+        GameObject shell = Instantiate(go_bullet, startTr.position, Quaternion.identity);
+        RedBullet bullet = shell.GetComponent<RedBullet>();
         bullet.Shoot(bullet.transform, startTr.position, endTr.position, 8f, 5f);
     }
 

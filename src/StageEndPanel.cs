@@ -460,12 +460,12 @@ public class StageEndPanel : MonoBehaviour
 
     }
     /// <summary>
-    /// Adds the best star counts for stages 0 up to one below the last cleared stage number, and
-    /// posts the total to the "TotalStar" leaderboard.
+    /// Adds the best star counts for stages 1 up to the last cleared stage number, and posts the
+    /// total to the "TotalStar" leaderboard.
     /// </summary>
     public void ReportStarScore() {
         int total = 0;
-        for (int i = 0; i < ValueManager.GetInstance.lastClearStageNumberSaver.GetValue(); i++) {
+        for (int i = 1; i <= ValueManager.GetInstance.lastClearStageNumberSaver.GetValue(); i++) {
             total += ValueManager.GetInstance.RateStarLoad(i);
         }
         SocialPlatformManager.Instance.ReportLeaderBoardScore("TotalStar", total );

@@ -55,8 +55,24 @@ public class StageSelectPanel : MonoBehaviour
 
     }
 
+    /// <summary>
+    /// Once every tutorial stage has stars, the title gives the tutorial bonus gem, a single time.
+    /// </summary>
     private void GetBonusJam()
     {
+        if (Singleton<ValueManager>.GetInstance.GetBonusJam.GetValue())
+        {
+            return;
+        }
+        for (int _i = 0; _i < myTutorialStageSelectButtons.Length; _i++)
+        {
+            if (Singleton<ValueManager>.GetInstance.TutorialRRateStarLoad(_i + 1) == 0)
+            {
+                return;
+            }
+        }
+        Singleton<ValueManager>.GetInstance.GetBonusJam.SetValue(true);
+        myTitleUiPanel.GetTutorialBonusJam();
     }
 
     private void BasicButtonSet()

@@ -28,6 +28,13 @@ public class UnitManagePanel : MonoBehaviour {
         UpgradeLevel(targetIndex, -1);
 
     }
+    /// <summary>
+    /// targetIndex is a colour of the unit cards, in the form DropCardColors.CardLevelUp takes;
+    /// texts[targetIndex] shows the new level, counted from 1.
+    /// </summary>
     public void UpgradeLevel(int targetIndex, int plusValue){
+        UnitCardSlot unitSlot = GameControllUIPanel.GetInstance.unitCardSlots[(int)CardCategory.Unit];
+        unitSlot.DB_DropCardDatas.CardLevelUp(targetIndex, plusValue);
+        texts[targetIndex].text = "Level." + (unitSlot.DB_DropCardDatas.colorContentsInfos[targetIndex].Level + 1);
     }
 }

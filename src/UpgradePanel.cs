@@ -50,9 +50,18 @@ public class UpgradePanel : MonoBehaviour
         GemTextSetting();
     }
 
+    /// <summary>
+    /// Slides ViewTrf left by as much as the green cards, the last of each row, stick out past the
+    /// panel's right edge, so they come into view.
+    /// </summary>
     public void FocusToGreen()
     {
-
+        RectTransform green = (RectTransform)upgradeCardButtonPanels[0].upgradeCardButtons[(int)ColorEnum.Green].transform;
+        float overflow = (green.position.x + green.sizeDelta.x / 2) - (myTrf.position.x + myTrf.sizeDelta.x / 2);
+        if (overflow > 0)
+        {
+            ViewTrf.anchoredPosition += Vector2.left * overflow;
+        }
     }
 
     /// <summary>

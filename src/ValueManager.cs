@@ -24,7 +24,7 @@ public class ValueManager : Singleton<ValueManager>
     public BoolSaver SeeRateUsSaver;
 
     public string stageRateSaverName = "StageRate";
-    public string tutorialStageRateSaverName = "StageRate";
+    public string tutorialStageRateSaverName = "TutorialStageRate";
     private string RateSaverName = "RateSaver";
     private bool SeeRewardAD = false;
 
