@@ -58,6 +58,7 @@ namespace Host
             panel.mySettingPlanel = BuildSetting(canvas, endPanel);
             panel.tutorialPanel = BuildTutorial(canvas, bottomLeft);
             BuildPopups(panel, canvas);
+            BuildSpareParts(panel, canvas);
             panel.TouchLockPanel = Ui.Backdrop("TouchLockPanel", canvas, false).gameObject;
 
             values.PriceBalanceValues = prices;
@@ -334,6 +335,40 @@ namespace Host
             Ui.Button("RateUsStar", panel.RateUsFrame, panel.Btn_StarButton, 0, -150);
             Ui.Button("RateUsClose", panel.RateUsFrame, panel.RateUsCloseTween, 380, 380, 100, 100);
             backdrop.gameObject.SetActive(false);
+        }
+
+        /// <summary>
+        /// HUD parts no script calls: the unit slot's roll button with its dice, the loading page and
+        /// the debug panel that switches scenes and unit card levels.
+        /// </summary>
+        static void BuildSpareParts(GameControllUIPanel panel, RectTransform canvas)
+        {
+            string[] colors = { "Red", "Yellow", "Blue", "Green" };
+            Image roll = Ui.Image("MakeUnit", panel.unitCardSlots[0].transform, -160, 0, 120, 120, true);
+            roll.gameObject.AddComponent<MakeUnitButton>().myImage = roll;
+            Image dice = Ui.Image("Dice", roll.transform, 0, 0, 80, 80);
+            RuntimeAnimatorController rolls = Prefabs.Controller(Prefabs.State("Idle", 1f, true, null, null));
+            foreach (string color in colors)
+            {
+                rolls.states.Add(Prefabs.State(color, 0.5f, false, color, null));
+            }
+            dice.gameObject.AddComponent<Animator>().runtimeAnimatorController = rolls;
+            dice.gameObject.AddComponent<DiceAnimation>().AnimationNames = colors;
+
+            GameObject page = Ui.Backdrop("LoadingPage", canvas, false).gameObject;
+            LoadingBar loading = page.AddComponent<LoadingBar>();
+            loading.myGameObject = page;
+            loading.LoadingBarImage = Ui.Image("LoadingBarFill", page.transform, 0, -800, 900, 40);
+
+            GameObject debug = Ui.Backdrop("UnitManagePanel", canvas, false).gameObject;
+            UnitManagePanel manage = debug.AddComponent<UnitManagePanel>();
+            manage.myObject = panel.CoinTrf.gameObject;
+            manage.myObject2 = panel.SettingButton.gameObject;
+            manage.texts = new Text[4];
+            for (int c = 0; c < 4; c++)
+            {
+                manage.texts[c] = Ui.Text("Unit" + colors[c] + "Level", debug.transform, "Level.1", -375 + c * 250, 0);
+            }
         }
     }
 }

@@ -56,6 +56,8 @@ namespace Host
             bar.fillAmount = 0;
             Intro intro = canvas.gameObject.AddComponent<Intro>();
             intro.progressBar = bar;
+            // Both flags off: with them on it would wipe every pref at each start.
+            new GameObject("Deleter").AddComponent<Percent.Deleter>();
         }
     }
 }

@@ -6,7 +6,7 @@ namespace Host
 {
     /// <summary>
     /// MainTitle's own UI: the stage select with 60 stage and 3 tutorial buttons, the upgrade panel,
-    /// the store, the close prompt and the cross promotion, driven by TitleUIPannel.
+    /// the store, the close prompt and the cross promotion, driven by TitleUIPannel; and two test models.
     /// </summary>
     public static class TitleScene
     {
@@ -76,6 +76,46 @@ namespace Host
             RectTransform list = Ui.Rect("PromotionList", fixing, 200, 0, 200, 200);
             list.gameObject.AddComponent<ScrollRect>();
             list.gameObject.AddComponent<Percent.View.SlideToFirst>().crossPromotion = crossPromotion;
+            Image icon = Ui.Image("PromotionIcon", list, 0, 0, 180, 180);
+            RandomImage icons = icon.gameObject.AddComponent<RandomImage>();
+            icons.myImage = icon;
+            icons.images = new[] { Ui.Sprite("Promotion0"), Ui.Sprite("Promotion1"), Ui.Sprite("Promotion2") };
+
+            BuildTestModels();
+        }
+
+        /// <summary>
+        /// The developer's test models the scene keeps, which nothing in the game calls: a unit
+        /// playing MoveTest's motions and a cannon lobbing a RedBullet at its target.
+        /// </summary>
+        static void BuildTestModels()
+        {
+            Transform prefabs = GameRoot.Child("TestPrefabs", null, false).transform;
+            GameObject unit = GameRoot.Child("MoveTestUnit", null);
+            unit.transform.position = new Vector3(40, 0, -40);
+            unit.AddComponent<Animator>().runtimeAnimatorController = Prefabs.Controller(
+                Motion("Idle", true, "isIdle"), Motion("Dead", false, "isDead"), Motion("Attack", true, "Attack"), Motion("Walking", true, "isWalking"));
+            MoveTest motions = unit.AddComponent<MoveTest>();
+            motions.atkParti = GameRoot.Child("AttackParticle", prefabs).AddComponent<ParticleSystem>();
+            motions.partiPos = GameRoot.Child("ParticlePos", unit.transform).transform;
+            motions.partiPos.localPosition = new Vector3(0, 1, 2);
+
+            GameObject cannon = GameRoot.Child("Cannon", null);
+            cannon.transform.position = new Vector3(-40, 0, -40);
+            Cannon shooter = cannon.AddComponent<Cannon>();
+            shooter.go_bullet = GameRoot.Child("RedBullet", prefabs);
+            shooter.go_bullet.AddComponent<RedBullet>();
+            shooter.startTr = GameRoot.Child("Muzzle", cannon.transform).transform;
+            shooter.startTr.localPosition = new Vector3(0, 2, 1);
+            shooter.endTr = GameRoot.Child("CannonTarget", cannon.transform).transform;
+            shooter.endTr.localPosition = new Vector3(0, 0, 30);
+        }
+
+        static AnimatorState Motion(string name, bool loop, string condition)
+        {
+            AnimatorState state = Prefabs.State(name, 1f, loop, null, null);
+            state.condition = condition;
+            return state;
         }
 
         static UiInformations Tab(string name, Transform parent, UnityEngine.Events.UnityAction onClick, float x)
@@ -122,6 +162,9 @@ namespace Host
             panel.RightCutton = Ui.Image("TitleRightCutton", t, 310.5f, 0, 621, 2208);
             panel.LeftCuttonTrf = (RectTransform)panel.LeftCutton.transform;
             panel.RightCuttonTrf = (RectTransform)panel.RightCutton.transform;
+            RectTransform scrollbar = Ui.Rect("StageScrollbar", panel.stagePanelTrf, 600, 0, 30, 2208);
+            scrollbar.gameObject.AddComponent<Scrollbar>();
+            scrollbar.gameObject.AddComponent<ScrollToTop>();
             return panel;
         }
 
@@ -310,6 +353,8 @@ namespace Host
             Ui.Button("Restore", t, store.DoRestore, -400, -1000, 300, 120);
             Ui.Button("StoreBack", t, null, 400, 1000, 200, 120).onClick.AddListener(() => store.myTitileUIPannel.TitlePanelTween());
             store.LoadingPanel = Ui.Backdrop("LoadingPanel", t, false).gameObject;
+            Image spinner = Ui.Image("Spinner", store.LoadingPanel.transform, 0, 0, 160, 160);
+            spinner.gameObject.AddComponent<Percent.Tween.RotateTween>().rotationSpeed = 10;
             backdrop.gameObject.SetActive(false);
             return store;
         }
