@@ -27,6 +27,15 @@ namespace Host
             RectTransform bottom = Ui.Rect("BottomAnchor", titlePanel, 0, -1104, 0, 0);
             RectTransform low = (RectTransform)Ui.Image("LowButtons", bottom, 0, 125, 1242, 250, true).transform;
 
+            // Built before TitleUIPannel, so it wakes first and hears the SHOW its Awake asks for.
+            RectTransform list = Ui.Rect("PromotionList", fixing, 200, 0, 200, 200);
+            list.gameObject.AddComponent<ScrollRect>();
+            list.gameObject.AddComponent<Percent.View.SlideToFirst>().crossPromotion = crossPromotion;
+            Image icon = Ui.Image("PromotionIcon", list, 0, 0, 180, 180);
+            RandomImage icons = icon.gameObject.AddComponent<RandomImage>();
+            icons.myImage = icon;
+            icons.images = new[] { Ui.Sprite("Promotion0"), Ui.Sprite("Promotion1"), Ui.Sprite("Promotion2") };
+
             StageSelectPanel stages = BuildStageSelect(titlePanel, fixing);
             UpgradePanel upgrade = BuildUpgrade(titlePanel);
             StorePanel store = BuildStore(canvas, upgrade);
@@ -72,14 +81,6 @@ namespace Host
             Ui.Button("Rate", fixing, title.Btn_StarButton, -220, 0, 120, 120);
             Button privacy = Ui.Button("Privacy", fixing, null, -80, 0, 120, 120);
             privacy.onClick.AddListener(privacy.gameObject.AddComponent<PrivacyButton>().showPrivacy);
-
-            RectTransform list = Ui.Rect("PromotionList", fixing, 200, 0, 200, 200);
-            list.gameObject.AddComponent<ScrollRect>();
-            list.gameObject.AddComponent<Percent.View.SlideToFirst>().crossPromotion = crossPromotion;
-            Image icon = Ui.Image("PromotionIcon", list, 0, 0, 180, 180);
-            RandomImage icons = icon.gameObject.AddComponent<RandomImage>();
-            icons.myImage = icon;
-            icons.images = new[] { Ui.Sprite("Promotion0"), Ui.Sprite("Promotion1"), Ui.Sprite("Promotion2") };
 
             BuildTestModels();
         }

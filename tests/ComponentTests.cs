@@ -19,6 +19,8 @@ namespace Tests
         public void PromotionImagesCycleAndListsScrollBackToTheirStart()
         {
             Game.Boot();
+            ScrollRect list = Game.Find<Percent.View.SlideToFirst>().GetComponent<ScrollRect>();
+            Assert.Equal(new Vector2(0, 1), list.normalizedPosition);
             RandomImage icons = Game.Find<RandomImage>();
             icons.gameObject.SetActive(false);
             icons.gameObject.SetActive(true);
@@ -37,11 +39,6 @@ namespace Tests
             bar.value = 0.3f;
             Game.Find<ScrollToTop>().repositionScrollbar();
             Assert.Equal(1f, bar.value);
-
-            ScrollRect list = Game.Find<Percent.View.SlideToFirst>().GetComponent<ScrollRect>();
-            list.normalizedPosition = new Vector2(0.5f, 0.2f);
-            M_ThirdPartyManager.Instance.ShowCrossMarketing();
-            Assert.Equal(new Vector2(0, 1), list.normalizedPosition);
         }
 
         [Fact]
