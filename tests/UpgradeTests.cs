@@ -32,6 +32,10 @@ namespace Tests
             Game.Run("tap UnitRedLevelUp", "tap UnitRedLevelUp");
             Assert.Equal("0", Game.Screen("money"));
             Assert.Equal("Level on text=\"Level.3\"", Line("UnitRedCard", "Level"));
+            Game.Run("tap UnitCoolTime", "tap CastleUpgrade");
+            Assert.Equal("0", Game.Screen("money"));
+            Assert.Equal("Level on text=\"Level.1\"", Line("UnitCoolTime", "Level"));
+            Assert.Equal("CastleLevel on text=\"Level.1\"", Line("CastlePanel", "CastleLevel"));
 
             ValueManager.GetInstance.MoneyPlus(20000, true);
             Game.Run(Enumerable.Repeat("tap UnitCoolTime", 16).ToArray());
