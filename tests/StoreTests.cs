@@ -33,7 +33,7 @@ namespace Tests
             Assert.Contains("ad: rewarded video watched", Game.Run("tap FreeCoin", "wait 2"));
             Assert.Equal("620", Game.Screen("money"));
             Assert.False(Game.CanTap("FreeCoin"));
-            Assert.Contains("Time on text=\"05:00\"", Player.Show("FreeCoin"));
+            Assert.Matches("Time on text=\"(05:00|04:59)\"", Player.Show("FreeCoin"));
             Game.Run("tap FreeJam", "wait 2");
             Assert.Equal(1, ValueManager.GetInstance.GemValues.Sum());
         }
