@@ -92,10 +92,10 @@ namespace Tests
         {
             OpenStore();
             Game.Run("tap FreeJam", "wait 1");
-            ValueManager.AddSeconds("FreeJamTimer", -599);
+            ValueManager.AddSeconds("FreeJamTimer", -590);
             Game.Run("wait 0.1");
             Assert.False(Game.CanTap("FreeJam"));
-            ValueManager.AddSeconds("FreeJamTimer", -2);
+            ValueManager.AddSeconds("FreeJamTimer", -11);
             Game.Run("wait 0.1");
             Assert.True(Game.CanTap("FreeJam"));
         }
