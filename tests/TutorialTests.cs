@@ -1,0 +1,149 @@
+using System.Globalization;
+using System.Linq;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Plays each tutorial from the title with the drags its pointer shows, to its end and its win.
+    /// </summary>
+    public class TutorialTests
+    {
+        static TutorialPanel Pointer
+        {
+            get { return GameControllUIPanel.GetInstance.tutorialPanel; }
+        }
+
+        static DestroyableUnitsInfo Players
+        {
+            get { return FiledObjectManager.GetInstance.PlayerDestroyableUnitsInfo; }
+        }
+
+        static DestroyableUnitsInfo Enemies
+        {
+            get { return FiledObjectManager.GetInstance.EnemyDestroyableUnitsInfo; }
+        }
+
+        static bool HasCard(int slot)
+        {
+            return GameControllUIPanel.GetInstance.unitCardSlots[slot].haveCardStack.Count > 0;
+        }
+
+        static void Drag(int slot, int index, Vector3 target)
+        {
+            Game.Run(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", slot, index, target.x, target.z));
+        }
+
+        /// <summary>
+        /// Waits for the pointer, drops the card where the script aims it, and waits until the
+        /// script takes the pointer away.
+        /// </summary>
+        static void Pointed(int slot, int index, System.Func<Vector3> target)
+        {
+            End.Until(() => Pointer.DragIconImg.gameObject.activeSelf);
+            Drag(slot, index, target());
+            End.Until(() => !Pointer.DragIconImg.gameObject.activeSelf);
+        }
+
+        /// <summary>
+        /// Waits for a card in the slot and drops it at the point.
+        /// </summary>
+        static void Unpointed(int slot, float x, float z)
+        {
+            End.Until(() => HasCard(slot));
+            Drag(slot, 0, new Vector3(x, 0, z));
+        }
+
+        static void Start(int tutorial)
+        {
+            Game.Boot();
+            Game.Run("tap Tutorial" + tutorial, "tap Tutorial" + tutorial);
+            End.Until(() => Game.Screen("scene") == "tutorial00" + tutorial);
+            Assert.True(GameManager.GetInstance.isTutorialScene);
+        }
+
+        /// <summary>
+        /// The script has handed play back: the cards roll again; then the stage is won and pays
+        /// the tutorial's coins and its gem.
+        /// </summary>
+        static void HandedBackAndWon(ColorEnum gem)
+        {
+            End.Until(() => !GameManager.GetInstance.isTutorialScene);
+            Assert.Equal("Gaming", Game.Screen("state"));
+            GameControllUIPanel.GetInstance.ClearAllCard();
+            Player.Wait(9);
+            Assert.All(GameControllUIPanel.GetInstance.unitCardSlots, slot => Assert.NotEmpty(slot.haveCardStack));
+            Assert.True(GameManager.GetInstance.inGameInfos.nowTimeValue < 300);
+
+            End.Win(200);
+            Assert.Contains("WinPanel", Game.Screen("panels"));
+            Assert.Equal(300, End.Money);
+            Assert.Equal(1, ValueManager.GetInstance.GetGemValue(gem));
+            Assert.Equal(1, End.Gems);
+            Assert.Equal("0", Game.Screen("cleared"));
+        }
+
+        [Fact]
+        public void TheFirstTutorialTeachesUnitsMergingBuildingsAndSkills()
+        {
+            Start(1);
+            Vector3 besideNexus = Players.Nexus.myTrf.position + Vector3.left * 8;
+            Pointed(0, 0, () => besideNexus);
+            End.Until(() => Pointer.isExplainPanelOn);
+            Game.Run("tap ExplainClose");
+            Pointed(0, 1, () => besideNexus);
+            Pointed(0, 0, () => besideNexus);
+            Pointed(1, 0, () => besideNexus);
+            Assert.NotNull(Players.DestroyableUnitList[0].GetComponent<AICannon>());
+            Pointed(2, 0, () => Enemies.DestroyableUnitList[0].myTrf.position);
+            End.Until(() =>
+            {
+                if (HasCard(2) && Enemies.DestroyableUnitList.Count > 0)
+                {
+                    Drag(2, 0, Enemies.DestroyableUnitList[0].myTrf.position);
+                }
+                return !GameManager.GetInstance.isTutorialScene;
+            });
+            HandedBackAndWon(ColorEnum.Red);
+
+            Game.Run("tap NextStage", "wait 3");
+            Assert.Equal("tutorial002", Game.Screen("scene"));
+            Assert.True(GameManager.GetInstance.isTutorialScene);
+        }
+
+        [Fact]
+        public void TheSecondTutorialTeachesYellowBoxesThatWidenTheSpawnArea()
+        {
+            Start(2);
+            Unpointed(0, 0, -60);
+            Unpointed(0, 0, -60);
+            End.Until(() => HasCard(1));
+            Player.Wait(2);
+            Assert.Equal("2 Yellow-big Yellow-big", Game.Screen("cards 1"));
+            Drag(1, 0, new Vector3(-10, 0, -45));
+            Drag(1, 0, new Vector3(10, 0, -20));
+            Pointed(1, 0, () => new Vector3(8, 0, 0));
+            Unpointed(0, 0, -30);
+            Pointed(2, 0, () => Players.DestroyableUnitList[3].myTrf.position);
+            HandedBackAndWon(ColorEnum.Yellow);
+        }
+
+        [Fact]
+        public void TheThirdTutorialTeachesStunsBombsAndMeteorsOnAGenerator()
+        {
+            Start(3);
+            Pointed(0, 0, () => Vector3.back * 40);
+            Pointed(2, 0, () => Enemies.DestroyableUnitList[2].myTrf.position);
+            Pointed(1, 0, () => Enemies.DestroyableUnitList[2].myTrf.position);
+            Pointed(2, 0, () => Game.Find<Tutorial03>().enemyGenerRight.transform.position);
+            HandedBackAndWon(ColorEnum.Blue);
+
+            Game.Run("tap RateUsClose", "wait 1", "tap NextStage", "wait 3");
+            Assert.Equal("stage001", Game.Screen("scene"));
+            Assert.False(GameManager.GetInstance.isTutorialScene);
+            Assert.False(GameManager.GetInstance.stageEndPanel.isTutorialStage);
+        }
+    }
+}
