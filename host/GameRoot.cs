@@ -50,7 +50,7 @@ namespace Host
             GameControllUIPanel panel = canvas.gameObject.AddComponent<GameControllUIPanel>();
             panel.myPowerInformations = power;
             Inspector.Set(panel, "eventSystem", eventSystem);
-            Prefabs cards = new Prefabs(prefabs, pools, particles);
+            Prefabs cards = new Prefabs(prefabs, pools, particles, power);
             BuildController(panel, canvas, cards, prefabs);
             BuildHud(panel, values, canvas);
             StageEndPanel endPanel = EndPanel.Build(canvas, prefabs);

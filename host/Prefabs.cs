@@ -7,7 +7,8 @@ namespace Host
     /// <summary>
     /// The card data and the prefabs behind it: for each category, colour and size a UnitCard with
     /// its UnitPoolManager, whose prefab is a unit, a building or a magic circle. Prefabs lie under an
-    /// inactive holder, so only their copies wake.
+    /// inactive holder, so only their copies wake. Values read before SetLevel (HP, a unit's power,
+    /// the yellow circle's buff) hold their level-0 numbers, as the prefabs' inspector does.
     /// </summary>
     public class Prefabs
     {
@@ -15,6 +16,7 @@ namespace Host
 
         readonly Transform holder;
         readonly Transform pools;
+        readonly UnitPowerInformations power;
         readonly ParticlePoolManager hit;
         readonly ParticlePoolManager boom;
         readonly ParticlePoolManager magic;
@@ -24,10 +26,11 @@ namespace Host
         readonly RuntimeAnimatorController unitController;
         readonly RuntimeAnimatorController treeController;
 
-        public Prefabs(Transform holder, Transform pools, CommonParticleManager common)
+        public Prefabs(Transform holder, Transform pools, CommonParticleManager common, UnitPowerInformations power)
         {
             this.holder = holder;
             this.pools = pools;
+            this.power = power;
             hit = GameRoot.ParticlePool("HitEffect", pools, holder, 0.5f);
             boom = GameRoot.ParticlePool("BoomEffect", pools, holder, 1f);
             magic = GameRoot.ParticlePool("MagicEffect", pools, holder, 1f);
@@ -151,6 +154,11 @@ namespace Host
             return t;
         }
 
+        float Size(int size)
+        {
+            return power.SizeMultiplePowers[size].multiplePower;
+        }
+
         static DestroyableUnit Destroyable(GameObject go, UnitInfo info, AIObject ai, float radius, float hp)
         {
             DestroyableUnit unit = go.AddComponent<DestroyableUnit>();
@@ -183,7 +191,8 @@ namespace Host
             Transform head = Point("Head", go.transform, new Vector3(0, 2, 0.5f));
             AIUnit ai = go.AddComponent<AIUnit>();
             Attacker attacker = go.AddComponent<Attacker>();
-            DestroyableUnit unit = Destroyable(go, info, ai, 1f + 0.5f * size, 100);
+            AiUnitStatus status = power.UnitPowerBalance[(int)color];
+            DestroyableUnit unit = Destroyable(go, info, ai, 1f + 0.5f * size, status.Level1Hp * Size(size));
             GameObject model = GameRoot.Child("Model", go.transform);
             Animator animator = model.AddComponent<Animator>();
             animator.runtimeAnimatorController = unitController;
@@ -203,6 +212,8 @@ namespace Host
             ai.myNavMeshObstacle = go.AddComponent<NavMeshObstacle>();
             ai.AttackRadius = color == ColorEnum.Yellow ? 8f : 1f + 0.5f * size;
             attacker.myAiUnit = ai;
+            attacker.level1Power = status.Level1Power * Size(size);
+            attacker.Power = attacker.level1Power;
             attacker.splashAttackInfo.Area = 4 + size;
             attacker.splashAttackInfo.myParticlePool = color == ColorEnum.Green ? magic : boom;
             attacker.rangeAttackInfo.myProjectTilePoolManager = missiles;
@@ -245,7 +256,7 @@ namespace Host
             if (color == ColorEnum.Red)
             {
                 AICannon cannon = go.AddComponent<AICannon>();
-                DestroyableUnit unit = Destroyable(go, info, cannon, 2 + size, 300);
+                DestroyableUnit unit = Destroyable(go, info, cannon, 2 + size, power.BuildPowerBalance[(int)color].Level1Hp * Size(size));
                 cannon.sizeLevel = size;
                 cannon.myTrf = go.transform;
                 cannon.rotateTrf = Point("Turret", go.transform, new Vector3(0, 2, 0));
@@ -288,7 +299,7 @@ namespace Host
             if (color == ColorEnum.Yellow)
             {
                 AIYellowBox tower = go.AddComponent<AIYellowBox>();
-                DestroyableUnit unit = Destroyable(go, info, tower, 2, 400);
+                DestroyableUnit unit = Destroyable(go, info, tower, 2, power.BuildPowerBalance[(int)color].Level1Hp * Size(size));
                 tower.sizeLevel = size;
                 tower.addLevel = size + 1;
                 tower.myDestroyableUnit = unit;
@@ -298,7 +309,7 @@ namespace Host
                 return tower;
             }
             AIGreenTree tree = go.AddComponent<AIGreenTree>();
-            DestroyableUnit treeUnit = Destroyable(go, info, tree, 2, 300);
+            DestroyableUnit treeUnit = Destroyable(go, info, tree, 2, power.BuildPowerBalance[(int)color].Level1Hp * Size(size));
             Animator animator = go.AddComponent<Animator>();
             animator.runtimeAnimatorController = treeController;
             tree.sizeLevel = size;
@@ -352,6 +363,7 @@ namespace Host
                 yellow.myUnitInfo = info;
                 yellow.myParticle = effect;
                 yellow.myBuffInfo.Area = area;
+                yellow.myBuffInfo.Power = power.MagicPowerBalance[(int)color].Level1Power * Size(size);
                 return yellow;
             }
             GreenMagicCircle green = go.AddComponent<GreenMagicCircle>();

@@ -56,12 +56,13 @@ namespace Host
             }
             else if (number % 4 == 3)
             {
-                Generator("Generator", new Vector3(30, 0, 60), number);
+                Generator("Generator", new Vector3(30, 0, 60), number).myDestroyableUnit.FullHP = 880;
             }
             else if (number % 4 == 0)
             {
                 AIPartternGen pattern = Building("PatternGenerator", new Vector3(-30, 0, 60)).AddComponent<AIPartternGen>();
                 pattern.myDestroyableUnit = pattern.GetComponent<DestroyableUnit>();
+                pattern.myDestroyableUnit.FullHP = 880;
                 pattern.myDestroyableUnit.myAiUnit = pattern;
                 pattern.myDestroyableUnit.DeathAnimation.AddListener(pattern.StopCor);
                 pattern.myDestroyableUnit.DeathAnimation.AddListener(pattern.myDestroyableUnit.instantPush);
