@@ -72,6 +72,7 @@ namespace Tests
         {
             End.Until(() => !GameManager.GetInstance.isTutorialScene);
             Assert.Equal("Gaming", Game.Screen("state"));
+            FiledObjectManager.GetInstance.EnemyDestroyableUnitsInfo.Nexus.HP = 100000;
             GameControllUIPanel.GetInstance.ClearAllCard();
             Player.Wait(9);
             Assert.All(GameControllUIPanel.GetInstance.unitCardSlots, slot => Assert.NotEmpty(slot.haveCardStack));
