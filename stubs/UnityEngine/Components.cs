@@ -107,17 +107,12 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal string name;
-        internal float time;
 
         public bool IsName(string stateName)
         {
             return name == stateName;
         }
 
-        public float normalizedTime
-        {
-            get { return time; }
-        }
     }
 
     /// <summary>
@@ -178,7 +173,7 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo { name = current == null ? null : current.name, time = current == null ? 0f : stateTime / current.length };
+            return new AnimatorStateInfo { name = current == null ? null : current.name };
         }
 
         void ITickable.Tick(float deltaTime)

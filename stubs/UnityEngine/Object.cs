@@ -284,17 +284,6 @@ namespace UnityEngine
             }
         }
 
-        public static GameObject Find(string name)
-        {
-            foreach (GameObject go in EngineHost.Objects())
-            {
-                if (go.name == name && go.activeInHierarchy)
-                {
-                    return go;
-                }
-            }
-            return null;
-        }
     }
 
     public class Component : Object
@@ -399,11 +388,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine)
         {
             EngineHost.StopCoroutines(this, routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            EngineHost.StopCoroutines(this, null);
         }
 
         /// <summary>
