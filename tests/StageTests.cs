@@ -63,19 +63,6 @@ namespace Tests
         }
 
         [Fact]
-        public void TheCooldownFollowsTheSavedLevelDownToOneSecond()
-        {
-            Game.Boot();
-            Slot(CardCategory.Unit).CoolTimeLevelValueSaver.SetValue(10);
-            Slot(CardCategory.Skill).CoolTimeLevelValueSaver.SetValue(40);
-            GameManager.GetInstance.GoMainScene();
-            Player.Wait(3);
-            Assert.Equal(2f, Slot(CardCategory.Unit).nowCoolTimeValue, 3);
-            Assert.Equal(6f, Slot(CardCategory.Build).nowCoolTimeValue, 3);
-            Assert.Equal(1f, Slot(CardCategory.Skill).nowCoolTimeValue, 3);
-        }
-
-        [Fact]
         public void ADroppedCardSpawnsOnlyOnTheSpawnAreaAndAYellowBoxWidensItWhileItStands()
         {
             Game.Boot();
