@@ -65,7 +65,7 @@ namespace Tests
             int attacks = 0;
             Field.Players.DestroyableUnitList.Single().GetComponentInChildren<AnimationFunctions>().attackTargetEvent.AddListener(() => attacks++);
 
-            Assert.True(Field.Until(() => !Field.Enemies.DestroyableUnitList.Contains(foe), 20));
+            Assert.True(Game.Until(() => !Field.Enemies.DestroyableUnitList.Contains(foe), 20));
             Assert.Equal(hits, attacks);
             foe.SetStopOff();
             Host.Player.Wait(3);
@@ -106,7 +106,7 @@ namespace Tests
             AICannon cannon = Field.Players.DestroyableUnitList.Single().GetComponent<AICannon>();
             List<float> hits = new List<float>();
             float hp = foe.HP;
-            Field.Until(() =>
+            Game.Until(() =>
             {
                 if (foe.HP < hp)
                 {
@@ -134,12 +134,12 @@ namespace Tests
             Host.Player.Wait(1.2f);
             int z = Mathf.RoundToInt(foe.transform.position.z) - 3;
             Field.Drop(CardCategory.Skill, ColorEnum.Blue, SizeEnum.small, 0, z);
-            Assert.True(Field.Until(() => foe.myAnimator.speed == 0, 1.1f));
+            Assert.True(Game.Until(() => foe.myAnimator.speed == 0, 1.1f));
             float stunned = Time.time;
             Host.Player.Wait(0.5f);
             Field.Drop(CardCategory.Skill, ColorEnum.Blue, SizeEnum.small, 0, z);
 
-            Assert.True(Field.Until(() => foe.myAnimator.speed != 0, 4));
+            Assert.True(Game.Until(() => foe.myAnimator.speed != 0, 4));
             Assert.Equal(0.5f + 1f + 2f, Time.time - stunned, 1);
         }
 

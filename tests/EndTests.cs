@@ -12,18 +12,6 @@ namespace Tests
     static class End
     {
         /// <summary>
-        /// Plays until the condition holds, at most the given seconds.
-        /// </summary>
-        public static void Until(Func<bool> done, float seconds = 120)
-        {
-            for (float t = 0; t < seconds && !done(); t += 0.1f)
-            {
-                Player.Wait(0.1f);
-            }
-            Assert.True(done());
-        }
-
-        /// <summary>
         /// Brings the enemy nexus down with the given seconds left and plays until the win panel
         /// and its stars are up; returns what was printed meanwhile.
         /// </summary>
@@ -61,11 +49,11 @@ namespace Tests
             nexus.HP = 1;
             Vector3 camera = Camera.main.transform.position;
             string printed = "";
-            End.Until(() =>
+            Assert.True(Game.Until(() =>
             {
                 printed += Game.Run("drag 0 0 0 -60");
                 return nexus.HP <= 0;
-            });
+            }));
             Player.Wait(0.5f);
             Assert.NotEqual(new Vector3(0, 0, 80), nexus.transform.position);
             Assert.NotEqual(camera, Camera.main.transform.position);

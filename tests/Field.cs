@@ -58,29 +58,13 @@ namespace Tests
         }
 
         /// <summary>
-        /// Plays frames until the condition holds or the seconds run out; false when they ran out.
-        /// </summary>
-        public static bool Until(Func<bool> done, float seconds)
-        {
-            for (float t = 0; t < seconds; t += EngineHost.FrameTime)
-            {
-                if (done())
-                {
-                    return true;
-                }
-                EngineHost.Frame();
-            }
-            return done();
-        }
-
-        /// <summary>
         /// Plays the seconds and returns each enemy that joined the list meanwhile, with the time.
         /// </summary>
         public static List<(float time, DestroyableUnit unit, Vector3 at)> Spawns(float seconds)
         {
             HashSet<DestroyableUnit> seen = new HashSet<DestroyableUnit>(Enemies.DestroyableUnitList);
             List<(float, DestroyableUnit, Vector3)> spawns = new List<(float, DestroyableUnit, Vector3)>();
-            Until(() =>
+            Game.Until(() =>
             {
                 foreach (DestroyableUnit unit in Enemies.DestroyableUnitList.Where(seen.Add))
                 {

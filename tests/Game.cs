@@ -57,6 +57,22 @@ namespace Tests
         }
 
         /// <summary>
+        /// Plays frames until the condition holds or the seconds run out; false when they ran out.
+        /// </summary>
+        public static bool Until(Func<bool> done, float seconds = 120)
+        {
+            for (float t = 0; t < seconds; t += EngineHost.FrameTime)
+            {
+                if (done())
+                {
+                    return true;
+                }
+                EngineHost.Frame();
+            }
+            return done();
+        }
+
+        /// <summary>
         /// Loads a stage as the title does after the panels slide out.
         /// </summary>
         public static void PlayStage(int stage)

@@ -16,16 +16,6 @@ namespace Tests
             get { return GameControllUIPanel.GetInstance.tutorialPanel; }
         }
 
-        static DestroyableUnitsInfo Players
-        {
-            get { return FiledObjectManager.GetInstance.PlayerDestroyableUnitsInfo; }
-        }
-
-        static DestroyableUnitsInfo Enemies
-        {
-            get { return FiledObjectManager.GetInstance.EnemyDestroyableUnitsInfo; }
-        }
-
         static bool HasCard(int slot)
         {
             return GameControllUIPanel.GetInstance.unitCardSlots[slot].haveCardStack.Count > 0;
@@ -42,9 +32,9 @@ namespace Tests
         /// </summary>
         static void Pointed(int slot, int index, System.Func<Vector3> target)
         {
-            End.Until(() => Pointer.DragIconImg.gameObject.activeSelf);
+            Assert.True(Game.Until(() => Pointer.DragIconImg.gameObject.activeSelf));
             Drag(slot, index, target());
-            End.Until(() => !Pointer.DragIconImg.gameObject.activeSelf);
+            Assert.True(Game.Until(() => !Pointer.DragIconImg.gameObject.activeSelf));
         }
 
         /// <summary>
@@ -52,7 +42,7 @@ namespace Tests
         /// </summary>
         static void Unpointed(int slot, float x, float z)
         {
-            End.Until(() => HasCard(slot));
+            Assert.True(Game.Until(() => HasCard(slot)));
             Drag(slot, 0, new Vector3(x, 0, z));
         }
 
@@ -60,7 +50,7 @@ namespace Tests
         {
             Game.Boot();
             Game.Run("tap Tutorial" + tutorial, "tap Tutorial" + tutorial);
-            End.Until(() => Game.Screen("scene") == "tutorial00" + tutorial);
+            Assert.True(Game.Until(() => Game.Screen("scene") == "tutorial00" + tutorial));
             Assert.True(GameManager.GetInstance.isTutorialScene);
         }
 
@@ -70,7 +60,7 @@ namespace Tests
         /// </summary>
         static void HandedBackAndWon(ColorEnum gem)
         {
-            End.Until(() => !GameManager.GetInstance.isTutorialScene);
+            Assert.True(Game.Until(() => !GameManager.GetInstance.isTutorialScene));
             Assert.Equal("Gaming", Game.Screen("state"));
             FiledObjectManager.GetInstance.EnemyDestroyableUnitsInfo.Nexus.HP = 100000;
             GameControllUIPanel.GetInstance.ClearAllCard();
@@ -90,23 +80,23 @@ namespace Tests
         public void TheFirstTutorialTeachesUnitsMergingBuildingsAndSkills()
         {
             Start(1);
-            Vector3 besideNexus = Players.Nexus.myTrf.position + Vector3.left * 8;
+            Vector3 besideNexus = Field.Players.Nexus.myTrf.position + Vector3.left * 8;
             Pointed(0, 0, () => besideNexus);
-            End.Until(() => Pointer.isExplainPanelOn);
+            Assert.True(Game.Until(() => Pointer.isExplainPanelOn));
             Game.Run("tap ExplainClose");
             Pointed(0, 1, () => besideNexus);
             Pointed(0, 0, () => besideNexus);
             Pointed(1, 0, () => besideNexus);
-            Assert.NotNull(Players.DestroyableUnitList[0].GetComponent<AICannon>());
-            Pointed(2, 0, () => Enemies.DestroyableUnitList[0].myTrf.position);
-            End.Until(() =>
+            Assert.NotNull(Field.Players.DestroyableUnitList[0].GetComponent<AICannon>());
+            Pointed(2, 0, () => Field.Enemies.DestroyableUnitList[0].myTrf.position);
+            Assert.True(Game.Until(() =>
             {
-                if (HasCard(2) && Enemies.DestroyableUnitList.Count > 0)
+                if (HasCard(2) && Field.Enemies.DestroyableUnitList.Count > 0)
                 {
-                    Drag(2, 0, Enemies.DestroyableUnitList[0].myTrf.position);
+                    Drag(2, 0, Field.Enemies.DestroyableUnitList[0].myTrf.position);
                 }
                 return !GameManager.GetInstance.isTutorialScene;
-            });
+            }));
             HandedBackAndWon(ColorEnum.Red);
 
             Game.Run("tap NextStage", "wait 3");
@@ -120,14 +110,14 @@ namespace Tests
             Start(2);
             Unpointed(0, 0, -60);
             Unpointed(0, 0, -60);
-            End.Until(() => HasCard(1));
+            Assert.True(Game.Until(() => HasCard(1)));
             Player.Wait(2);
             Assert.Equal("2 Yellow-big Yellow-big", Game.Screen("cards 1"));
             Drag(1, 0, new Vector3(-10, 0, -45));
             Drag(1, 0, new Vector3(10, 0, -20));
             Pointed(1, 0, () => new Vector3(8, 0, 0));
             Unpointed(0, 0, -30);
-            Pointed(2, 0, () => Players.DestroyableUnitList[3].myTrf.position);
+            Pointed(2, 0, () => Field.Players.DestroyableUnitList[3].myTrf.position);
             HandedBackAndWon(ColorEnum.Yellow);
         }
 
@@ -136,8 +126,8 @@ namespace Tests
         {
             Start(3);
             Pointed(0, 0, () => Vector3.back * 40);
-            Pointed(2, 0, () => Enemies.DestroyableUnitList[2].myTrf.position);
-            Pointed(1, 0, () => Enemies.DestroyableUnitList[2].myTrf.position);
+            Pointed(2, 0, () => Field.Enemies.DestroyableUnitList[2].myTrf.position);
+            Pointed(1, 0, () => Field.Enemies.DestroyableUnitList[2].myTrf.position);
             Pointed(2, 0, () => Game.Find<Tutorial03>().enemyGenerRight.transform.position);
             HandedBackAndWon(ColorEnum.Blue);
 
