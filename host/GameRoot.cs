@@ -44,13 +44,13 @@ namespace Host
             RectTransform canvas = Ui.Canvas("GameCanvas", 10);
             canvas.SetParent(root.transform, false);
             RectTransform bottomLeft = Ui.Rect("BottomLeft", canvas, -621, -1104, 0, 0);
-            CommonParticleManager particles = BuildParticles(root.transform, prefabs, pools, canvas, bottomLeft);
+            BuildParticles(root.transform, prefabs, pools, canvas, bottomLeft);
             FiledObjectManager field = BuildField(root.transform, power, prices, canvas, bottomLeft);
 
             GameControllUIPanel panel = canvas.gameObject.AddComponent<GameControllUIPanel>();
             panel.myPowerInformations = power;
             Inspector.Set(panel, "eventSystem", eventSystem);
-            Prefabs cards = new Prefabs(prefabs, pools, particles, power);
+            Prefabs cards = new Prefabs(prefabs, pools, power);
             BuildController(panel, canvas, cards, prefabs);
             BuildHud(panel, values, canvas);
             StageEndPanel endPanel = EndPanel.Build(canvas, prefabs);
@@ -103,7 +103,7 @@ namespace Host
             return pool;
         }
 
-        static CommonParticleManager BuildParticles(Transform root, Transform prefabs, Transform pools, RectTransform canvas, RectTransform bottomLeft)
+        static void BuildParticles(Transform root, Transform prefabs, Transform pools, RectTransform canvas, RectTransform bottomLeft)
         {
             CommonParticleManager particles = Child("CommonParticleManager", root).AddComponent<CommonParticleManager>();
             particles.YellowBoomEffect = ParticlePool("YellowBoomEffect", pools, prefabs, 1f);
@@ -126,7 +126,6 @@ namespace Host
             font.myText = text;
             fonts.poolObject = font;
             particles.damageFontPoolManager = fonts;
-            return particles;
         }
 
         static HPBar HpBar(string name, RectTransform canvas, RectTransform bottomLeft)

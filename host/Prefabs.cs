@@ -26,7 +26,7 @@ namespace Host
         readonly RuntimeAnimatorController unitController;
         readonly RuntimeAnimatorController treeController;
 
-        public Prefabs(Transform holder, Transform pools, CommonParticleManager common, UnitPowerInformations power)
+        public Prefabs(Transform holder, Transform pools, UnitPowerInformations power)
         {
             this.holder = holder;
             this.pools = pools;

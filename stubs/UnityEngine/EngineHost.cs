@@ -28,7 +28,6 @@ namespace UnityEngine
         internal static event Action OnReset;
 
         static readonly List<GameObject> objects = new List<GameObject>();
-        static readonly List<Component> components = new List<Component>();
         static readonly List<MonoBehaviour> updaters = new List<MonoBehaviour>();
         static readonly List<Behaviour> tickers = new List<Behaviour>();
         static readonly List<MonoBehaviour> startQueue = new List<MonoBehaviour>();
@@ -75,7 +74,6 @@ namespace UnityEngine
                 }
             }
             objects.Clear();
-            components.Clear();
             updaters.Clear();
             tickers.Clear();
             startQueue.Clear();
@@ -242,7 +240,6 @@ namespace UnityEngine
             }
             keysDown.Clear();
             objects.RemoveAll(o => o.destroyed);
-            components.RemoveAll(c => c.destroyed);
             updaters.RemoveAll(c => c.destroyed);
             tickers.RemoveAll(c => c.destroyed);
         }
@@ -341,7 +338,6 @@ namespace UnityEngine
 
         internal static void Added(Component c)
         {
-            components.Add(c);
             if (c is MonoBehaviour mb && FindMethod(c.GetType(), "Update") != null)
             {
                 updaters.Add(mb);
