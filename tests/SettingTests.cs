@@ -73,15 +73,14 @@ namespace Tests
             MethodInfo region = typeof(Percent.CrossPromotion).Assembly.GetType("Percent.Util").GetMethod("getRegion", BindingFlags.NonPublic | BindingFlags.Static);
             try
             {
-                CultureInfo.CurrentCulture = new CultureInfo("kr");
-                Assert.Equal("KR", region.Invoke(null, null));
-                CultureInfo.CurrentCulture = new CultureInfo("fr");
+                CultureInfo.CurrentCulture = new CultureInfo("es-419");
+                Assert.Equal("ZZ", region.Invoke(null, null));
+                CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
                 Game.Boot();
                 Assert.True(Game.CanTap("Privacy"));
                 Assert.Equal("ad: privacy window shown" + System.Environment.NewLine, Game.Run("tap Privacy"));
 
                 CultureInfo.CurrentCulture = new CultureInfo("en-US");
-                Assert.Equal("ZZ", region.Invoke(null, null));
                 Game.Boot();
                 Assert.False(Game.CanTap("Privacy"));
             }

@@ -52,10 +52,12 @@ namespace Percent
 public static class PreciseLocale
 {
     /// <summary>
-    /// The machine's culture name, as the device reports its locale.
+    /// The two-letter region of the machine's locale (LANG), as the device reports it; a locale
+    /// with no region, such as C or a bare language, gives an empty one.
     /// </summary>
     public static string GetRegion()
     {
-        return CultureInfo.CurrentCulture.Name;
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        return culture.IsNeutralCulture || culture.Name.Length == 0 ? "" : new RegionInfo(culture.Name).TwoLetterISORegionName;
     }
 }
