@@ -79,8 +79,8 @@ namespace Host
             SoundManager sound = go.AddComponent<SoundManager>();
             sound.bgmOnOffSaver = Inspector.BoolSaver("BGM", true);
             sound.effectOnOffSaver = Inspector.BoolSaver("Effect", true);
-            sound.EffectAudioSource = Child("Effect", go.transform).AddComponent<AudioSource>();
-            sound.BGMAudioSource = Child("BGM", go.transform).AddComponent<AudioSource>();
+            sound.EffectAudioSource = Child("EffectAudioSource", go.transform).AddComponent<AudioSource>();
+            sound.BGMAudioSource = Child("BGMAudioSource", go.transform).AddComponent<AudioSource>();
             foreach (FieldInfo f in typeof(SoundManager).GetFields())
             {
                 if (f.FieldType == typeof(OneShotSound))
@@ -217,7 +217,7 @@ namespace Host
             panel.unitCardSlots = new UnitCardSlot[3];
             for (int i = 0; i < 3; i++)
             {
-                RectTransform slotTrf = Ui.Rect(names[i] + "Slot", controller.transform, -460, -620 - i * 290, 1000, 280);
+                RectTransform slotTrf = Ui.Rect(names[i] + "Slot", controller.transform, -460, -380 - i * 290, 1000, 280);
                 UnitCardSlot slot = slotTrf.gameObject.AddComponent<UnitCardSlot>();
                 slot.myCategory = (CardCategory)i;
                 slot.isSkillSlot = i == 2;

@@ -105,21 +105,34 @@ namespace Host
             return halfWidth > 0 && halfHeight > 0 && Math.Abs(p.x - c.x) <= halfWidth && Math.Abs(p.y - c.y) <= halfHeight;
         }
 
-        static bool Tappable(Button button, List<Graphic> order)
+        /// <summary>
+        /// The topmost touchable graphic at the point, or null when the point is off screen or
+        /// over nothing.
+        /// </summary>
+        static Graphic Touched(Vector3 p, List<Graphic> order)
         {
-            Vector3 p = button.transform.position;
-            if (!button.isActiveAndEnabled || !button.interactable || p.x < 0 || p.x > Screen.width || p.y < 0 || p.y > Screen.height)
+            if (p.x < 0 || p.x > Screen.width || p.y < 0 || p.y > Screen.height)
             {
-                return false;
+                return null;
             }
             for (int i = order.Count - 1; i >= 0; i--)
             {
                 if (order[i].raycastTarget && Contains((RectTransform)order[i].transform, p))
                 {
-                    return order[i].GetComponentInParent<Button>() == button;
+                    return order[i];
                 }
             }
-            return false;
+            return null;
+        }
+
+        static bool Tappable(Button button, List<Graphic> order)
+        {
+            if (!button.isActiveAndEnabled || !button.interactable)
+            {
+                return false;
+            }
+            Graphic touched = Touched(button.transform.position, order);
+            return touched != null && touched.GetComponentInParent<Button>() == button;
         }
 
         public static List<Button> Buttons()
@@ -141,12 +154,13 @@ namespace Host
 
         /// <summary>
         /// Drags a card of a slot and drops it over the world point, from the screen point the
-        /// camera shows it at less the drag offset that UnitCard adds back.
+        /// camera shows it at less the drag offset that UnitCard adds back. Only a card whose image
+        /// is the topmost touchable graphic at its centre can be dragged.
         /// </summary>
         public static bool Drag(int slot, int index, float x, float z)
         {
             List<UnitCard> cards = GameControllUIPanel.GetInstance.unitCardSlots[slot].haveCardStack;
-            if (index >= cards.Count)
+            if (index >= cards.Count || !cards[index].isActiveAndEnabled || Touched(cards[index].myTrf.position, DrawOrder()) != cards[index].myImage)
             {
                 return false;
             }
@@ -162,7 +176,7 @@ namespace Host
 
         static string Units(DestroyableUnitsInfo side)
         {
-            return side.DestroyableUnitList.Count + string.Concat(side.DestroyableUnitList.Select(u => " " + u.name + " " + Math.Ceiling(u.HP) + "/" + Math.Ceiling(u.FullHP)));
+            return side.DestroyableUnitList.Count + string.Concat(side.DestroyableUnitList.Select(u => " " + u.name + " " + Math.Ceiling(u.HP) + "/" + Math.Ceiling(u.FullHP) + " " + (int)Math.Round(u.transform.position.x) + "," + (int)Math.Round(u.transform.position.z)));
         }
 
         static string Hp(DestroyableUnit unit)
@@ -259,6 +273,10 @@ namespace Host
             if (image != null && image.fillAmount < 1f)
             {
                 s.Append(" fill=").Append(image.fillAmount.ToString("F2", CultureInfo.InvariantCulture));
+            }
+            if (image != null && image.sprite != null)
+            {
+                s.Append(" sprite=").Append(image.sprite.name);
             }
             s.AppendLine();
             for (int i = 0; i < t.childCount; i++)

@@ -28,7 +28,7 @@ namespace Tests
             Assert.False(sound.EffectAudioSource.mute);
             Assert.Equal(2, QualitySettings.GetQualityLevel());
             Assert.Equal(2, ValueManager.GetInstance.GrapicValue.GetValue());
-            Assert.Contains("Graphic2 on" + System.Environment.NewLine + "      Check on", Player.Show("SettingPanel"));
+            Assert.Contains("Graphic2 on sprite=Graphic2" + System.Environment.NewLine + "      Check on", Player.Show("SettingPanel"));
 
             Game.Run("tap SettingClose", "tap Stage1", "tap Stage1", "wait 5", "key escape");
             Assert.True(On("InGameSettingPanel"));

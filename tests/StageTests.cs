@@ -90,7 +90,7 @@ namespace Tests
             Assert.Equal(-34f, area.GenAreaLastZposi());
             Slot(CardCategory.Unit).AddUnitCard(ColorEnum.Blue, SizeEnum.small);
             Slot(CardCategory.Unit).AddUnitCard(ColorEnum.Red, SizeEnum.small);
-            Game.Run("drag 0 0 0 -38", "drag 0 0 0 20");
+            Game.Run("wait 1", "drag 0 0 0 -38", "drag 0 0 0 20");
             Assert.Equal(new[] { -38f, -34f }, players.DestroyableUnitList.Skip(2).Select(u => (float)System.Math.Round(u.transform.position.z)));
 
             Slot(CardCategory.Skill).AddUnitCard(ColorEnum.Blue, SizeEnum.small);

@@ -83,6 +83,7 @@ namespace Tests
             Vector3 besideNexus = Field.Players.Nexus.myTrf.position + Vector3.left * 8;
             Pointed(0, 0, () => besideNexus);
             Assert.True(Game.Until(() => Pointer.isExplainPanelOn));
+            Assert.Equal("no card 0 1" + System.Environment.NewLine, Game.Run("drag 0 1 -8 -80"));
             Game.Run("tap ExplainClose");
             Pointed(0, 1, () => besideNexus);
             Pointed(0, 0, () => besideNexus);

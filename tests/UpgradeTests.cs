@@ -60,8 +60,8 @@ namespace Tests
             Assert.True(Game.CanTap("UnitRedSwap"));
             Game.Run("tap UnitRedSwap", "tap UnitGreenLevelUp");
             Assert.Equal("800", Game.Screen("money"));
-            Assert.Equal("Check off", Line("UnitRedCard", "Check"));
-            Assert.Equal("Check on", Line("UnitGreenCard", "Check"));
+            Assert.Equal("Check off sprite=Check", Line("UnitRedCard", "Check"));
+            Assert.Equal("Check on sprite=Check", Line("UnitGreenCard", "Check"));
 
             Game.PlayStage(1);
             Game.Run("wait 30");
