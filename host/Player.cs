@@ -160,14 +160,14 @@ namespace Host
         public static bool Drag(int slot, int index, float x, float z)
         {
             List<UnitCard> cards = GameControllUIPanel.GetInstance.unitCardSlots[slot].haveCardStack;
-            if (index >= cards.Count || !cards[index].isActiveAndEnabled || Touched(cards[index].myTrf.position, DrawOrder()) != cards[index].myImage)
+            UnitCard card = index < cards.Count ? cards[index] : null;
+            if (card == null || !card.isActiveAndEnabled || Touched(card.myTrf.position, DrawOrder()) != card.myImage)
             {
                 return false;
             }
             Vector3 screen = Camera.main.WorldToScreenPoint(new Vector3(x, 0, z));
             PointerEventData data = new PointerEventData(null);
             data.position = new Vector2(screen.x, screen.y) - GameManager.GetInstance.dragUpPosition;
-            UnitCard card = cards[index];
             card.OnBeginDrag(data);
             card.OnDrag(data);
             card.OnEndDrag(data);
