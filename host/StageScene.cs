@@ -71,7 +71,7 @@ namespace Host
             }
             if (number % 5 == 0)
             {
-                RandomSpawner(number);
+                RandomSpawner(10, new Vector3(-30, 0, 30), new Vector3(30, 0, 50));
             }
         }
 
@@ -107,15 +107,18 @@ namespace Host
             maker.Level = number / 10;
         }
 
-        static void RandomSpawner(int number)
+        /// <summary>
+        /// Foes at random spots between min and max, one every genGap seconds.
+        /// </summary>
+        static void RandomSpawner(float genGap, Vector3 min, Vector3 max)
         {
             GameObject go = new GameObject("RandomGenerator");
             RandomGenerator random = go.AddComponent<RandomGenerator>();
             random.MinV2 = GameRoot.Child("Min", go.transform).transform;
-            random.MinV2.position = new Vector3(-30, 0, 30);
+            random.MinV2.position = min;
             random.MaxV2 = GameRoot.Child("Max", go.transform).transform;
-            random.MaxV2.position = new Vector3(30, 0, 50);
-            random.GenGap = 10;
+            random.MaxV2.position = max;
+            random.GenGap = genGap;
             DropCardColors units = GameControllUIPanel.GetInstance.unitCardSlots[0].DB_DropCardDatas;
             random.enemyCardInfos = new[] { units.GetCardByIndexNumber((int)ColorEnum.Red, 0).TargetPoolManager, units.GetCardByIndexNumber((int)ColorEnum.Blue, 0).TargetPoolManager };
         }
@@ -130,7 +133,10 @@ namespace Host
             else if (number == 2)
             {
                 go.AddComponent<Tutorial02>().enemyNexus = nexus;
-                RandomSpawner(number);
+                // Tutorial02 needs its red unit to fall to the next foe before it wears the enemy
+                // nexus down, and later one foe at a time: foes come in front of the enemy nexus,
+                // one every 25 s, slowly enough for a player to read and drag in between.
+                RandomSpawner(25, new Vector3(-15, 0, 50), new Vector3(15, 0, 70));
             }
             else
             {

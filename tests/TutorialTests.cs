@@ -27,22 +27,24 @@ namespace Tests
         }
 
         /// <summary>
-        /// Waits for the pointer, drops the card where the script aims it, and waits until the
-        /// script takes the pointer away.
+        /// Waits for the pointer, and the player's pace after it, drops the card where the script
+        /// aims it, and waits until the script takes the pointer away.
         /// </summary>
-        static void Pointed(int slot, int index, System.Func<Vector3> target)
+        static void Pointed(int slot, int index, System.Func<Vector3> target, float pace = 0)
         {
             Assert.True(Game.Until(() => Pointer.DragIconImg.gameObject.activeSelf));
+            Player.Wait(pace);
             Drag(slot, index, target());
             Assert.True(Game.Until(() => !Pointer.DragIconImg.gameObject.activeSelf));
         }
 
         /// <summary>
-        /// Waits for a card in the slot and drops it at the point.
+        /// Waits for a card in the slot, and the player's pace after it, and drops it at the point.
         /// </summary>
-        static void Unpointed(int slot, float x, float z)
+        static void Unpointed(int slot, float x, float z, float pace = 0)
         {
             Assert.True(Game.Until(() => HasCard(slot)));
+            Player.Wait(pace);
             Drag(slot, 0, new Vector3(x, 0, z));
         }
 
@@ -108,17 +110,19 @@ namespace Tests
         [Fact]
         public void TheSecondTutorialTeachesYellowBoxesThatWidenTheSpawnArea()
         {
+            // Played at a player's pace: a first look of 3 s, then a second before each drag.
             Start(2);
-            Unpointed(0, 0, -60);
-            Unpointed(0, 0, -60);
+            Unpointed(0, 0, -60, 3);
+            Unpointed(0, 0, -60, 1);
             Assert.True(Game.Until(() => HasCard(1)));
             Player.Wait(2);
             Assert.Equal("2 Yellow-big Yellow-big", Game.Screen("cards 1"));
             Drag(1, 0, new Vector3(-10, 0, -45));
+            Player.Wait(1);
             Drag(1, 0, new Vector3(10, 0, -20));
-            Pointed(1, 0, () => new Vector3(8, 0, 0));
-            Unpointed(0, 0, -30);
-            Pointed(2, 0, () => Field.Players.DestroyableUnitList[3].myTrf.position);
+            Pointed(1, 0, () => new Vector3(8, 0, 0), 1);
+            Unpointed(0, 0, -30, 1);
+            Pointed(2, 0, () => Field.Players.DestroyableUnitList[3].myTrf.position, 1);
             HandedBackAndWon(ColorEnum.Yellow);
         }
 
