@@ -380,9 +380,11 @@ public class UnitCard :MonoBehaviour ,IBeginDragHandler, IDragHandler, IEndDragH
             {
                 MakeUnit(eventData, unitAmount);
             }
-            else if (m_DraggingIcon != null)
+            if (m_DraggingIcon != null)
                 Destroy(m_DraggingIcon);
         }
+        // A drag that OnBeginDrag refuses, such as on a locked card, must not drop as this one did.
+        onFields = false;
         if (myCardCategory != CardCategory.Skill)
         {
             Singleton<FiledObjectManager>.GetInstance.myGenArea.OffArea();

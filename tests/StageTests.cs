@@ -100,6 +100,8 @@ namespace Tests
             players.DestroyableUnitList[1].BeAttacked(100000);
             Player.Wait(1);
             Assert.Equal(-42f, area.GenAreaLastZposi());
+            Transform canvas = Slot(CardCategory.Unit).GetComponentInParent<Canvas>().transform;
+            Assert.DoesNotContain(Enumerable.Range(0, canvas.childCount), i => canvas.GetChild(i).name == "icon");
         }
 
         static void ObscuredTypesPrefs(string key, int value)
