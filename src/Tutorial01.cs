@@ -56,8 +56,12 @@ public class Tutorial01 : MonoBehaviour
 
         yield return new WaitForSeconds(0.5f);
 
-        // Same drop point as dragPosition: 8 units left of the player's nexus.
-        tmpTTP.SetTargetPosition(Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[0].haveCardStack[0].myImage.sprite, Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[0].haveCardStack[0].myTrf, Singleton<FiledObjectManager>.GetInstance.PlayerDestroyableUnitsInfo.Nexus.myTrf.position + Vector3.left * 8);
+        // Same drop point as dragPosition: 8 units left of the player's nexus. A card already
+        // dragged gets no pointer.
+        if (Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[0].haveCardStack.Count > 0)
+        {
+            tmpTTP.SetTargetPosition(Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[0].haveCardStack[0].myImage.sprite, Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[0].haveCardStack[0].myTrf, Singleton<FiledObjectManager>.GetInstance.PlayerDestroyableUnitsInfo.Nexus.myTrf.position + Vector3.left * 8);
+        }
 
         while (true)
         {
@@ -133,7 +137,11 @@ public class Tutorial01 : MonoBehaviour
             }
         }
 
-        tmpTTP.SetTargetPosition(Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[0].haveCardStack[1].myImage.sprite, Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[0].haveCardStack[1].myTrf, Singleton<FiledObjectManager>.GetInstance.PlayerDestroyableUnitsInfo.Nexus.myTrf.position + Vector3.left * 8);
+        // A middle card already dragged gets no pointer.
+        if (Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[0].haveCardStack.Count > 1)
+        {
+            tmpTTP.SetTargetPosition(Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[0].haveCardStack[1].myImage.sprite, Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[0].haveCardStack[1].myTrf, Singleton<FiledObjectManager>.GetInstance.PlayerDestroyableUnitsInfo.Nexus.myTrf.position + Vector3.left * 8);
+        }
 
         while (true)
         {
@@ -341,10 +349,15 @@ public class Tutorial01 : MonoBehaviour
 
     /// <summary>
     /// unitCardSlots is indexed by the category's integer value, so enum order must match slot
-    /// order; index must exist in that slot's stack.
+    /// order.
     /// </summary>
     void DragIconOn(CardCategory cardCategory, int index, Vector3 targetPosition)
     {
+        // A card the player has already dragged, before its pointer showed, gets no pointer.
+        if (Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[(int)cardCategory].haveCardStack.Count <= index)
+        {
+            return;
+        }
         Singleton<GameControllUIPanel>.GetInstance.tutorialPanel.SetTargetPosition(Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[(int)cardCategory].haveCardStack[index].myImage.sprite, Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[(int)cardCategory].haveCardStack[index].myTrf, targetPosition);
     }
 

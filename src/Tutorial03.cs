@@ -217,6 +217,11 @@ public class Tutorial03 : MonoBehaviour
 
     void DragIconOn(CardCategory cardCategory, int index, Vector3 targetPosition)
     {
+        // A card the player has already dragged, before its pointer showed, gets no pointer.
+        if (Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[(int)cardCategory].haveCardStack.Count <= index)
+        {
+            return;
+        }
         Singleton<GameControllUIPanel>.GetInstance.tutorialPanel.SetTargetPosition(Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[(int)cardCategory].haveCardStack[index].myImage.sprite, Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[(int)cardCategory].haveCardStack[index].myTrf, targetPosition);
     }
 

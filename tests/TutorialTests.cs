@@ -87,8 +87,14 @@ namespace Tests
             Assert.True(Game.Until(() => Pointer.isExplainPanelOn));
             Assert.Equal("no card 0 1" + System.Environment.NewLine, Game.Run("drag 0 1 -8 -80"));
             Game.Run("tap ExplainClose");
+            // A locked card spawns nothing, though its pooled card was dropped on the field before.
+            Drag(0, 0, besideNexus);
+            Assert.Empty(Field.Players.DestroyableUnitList);
             Pointed(0, 1, () => besideNexus);
-            Pointed(0, 0, () => besideNexus);
+            // The two reds merged at the drop; the merged card may go before its pointer shows.
+            Assert.Equal("1 Red-middle", Game.Screen("cards 0"));
+            Assert.False(Pointer.DragIconImg.gameObject.activeSelf);
+            Drag(0, 0, besideNexus);
             Pointed(1, 0, () => besideNexus);
             Assert.NotNull(Field.Players.DestroyableUnitList[0].GetComponent<AICannon>());
             Pointed(2, 0, () => Field.Enemies.DestroyableUnitList[0].myTrf.position);
