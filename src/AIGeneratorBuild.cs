@@ -31,6 +31,9 @@ public class AIGeneratorBuild : AIObject {
         myDestroyableUnit.Init();
         SetLevel(Level);
         if(Singleton<GameManager>.GetInstance.isTutorialScene == false) {
+            if (GenCor != null) {
+                StopCoroutine(GenCor);
+            }
             GenCor = StartCoroutine(GenStart());
         }
         

@@ -30,6 +30,9 @@ public class AIPartternGen : AIObject {
         myDestroyableUnit.Init();
         // Resetting index makes every DoGen restart the pattern from the first entry.
         index = 0;
+        if (GenCor != null) {
+            StopCoroutine(GenCor);
+        }
         GenCor = StartCoroutine(GenStart());
 
         Vector3 tmpP = transform.position;

@@ -86,20 +86,23 @@ namespace Tests
 
         /// <summary>
         /// Past stage 46 the stages loop one level up: stage 48 plays stage 7 with its generator
-        /// building, 49 stage 8 with its pattern generator, and both spawn at that level.
+        /// building, 49 stage 8 with its pattern generator, and both spawn at that level. Made
+        /// again, a generator starts over with one spawn loop, not a second beside the first.
         /// </summary>
         [Theory]
-        [InlineData(48, "Generator")]
-        [InlineData(49, "PatternGenerator")]
-        public void GeneratorsSpawnAtTheLevelTheGameManagerGives(int stage, string generator)
+        [InlineData(48, "Generator", 1)]
+        [InlineData(49, "PatternGenerator", 2)]
+        public void GeneratorsSpawnAtTheLevelTheGameManagerGives(int stage, string generator, int spawned)
         {
             Game.Boot();
             Game.PlayStage(stage);
             Assert.Equal(1, GameManager.GetInstance.PlusLevelValue);
-            Vector3 at = Field.Enemies.DestroyableUnitList.Single(u => u.name == generator).transform.position;
+            DestroyableUnit building = Field.Enemies.DestroyableUnitList.Single(u => u.name == generator);
+            Vector3 at = building.transform.position;
+            building.myAiUnit.DoGen(false);
 
-            List<DestroyableUnit> made = Field.Spawns(8).Where(s => Vector3.Distance(s.at, at) <= 10).Select(s => s.unit).ToList();
-            Assert.NotEmpty(made);
+            List<DestroyableUnit> made = Field.Spawns(7.5f).Where(s => Vector3.Distance(s.at, at) <= 10).Select(s => s.unit).ToList();
+            Assert.Equal(spawned, made.Count);
             foreach (DestroyableUnit unit in made)
             {
                 AiUnitStatus status = GameControllUIPanel.GetInstance.GetUnitStatus(Color(unit));
