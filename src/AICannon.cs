@@ -253,9 +253,9 @@ public class AICannon : AIObject
     {
         Vector3 targetDir = target.myTrf.position - transform.position;
         targetDir.y = 0;
-        // The rotation is taken against the base transform's forward, and only the turret part
-        // turns. Height is ignored.
-        Quaternion destRot = Quaternion.FromToRotation(transform.forward, targetDir);
+        // The turn from the base transform's forward is applied to the base's rotation, and only
+        // the turret part turns. Height is ignored.
+        Quaternion destRot = Quaternion.FromToRotation(transform.forward, targetDir) * transform.rotation;
         // Turns a fraction of the way each frame, about 10 * deltaTime, so the turn is smooth.
         rotateTrf.rotation = Quaternion.Lerp(rotateTrf.rotation, destRot, 10 * Time.deltaTime);
     }

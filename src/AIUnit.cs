@@ -415,9 +415,9 @@ public class AIUnit : AIObject {
     }
 
     public void RemoveBuff(YellowMagicCircle ymC) {
-        // The empty check lets timers of buffs already cleared by RemoveAllBuff finish without
-        // dividing Power.
-        if (myBuffs.Count > 0) {
+        // The check lets timers of buffs already cleared by RemoveAllBuff finish without dividing
+        // Power.
+        if (myBuffs.Contains(ymC)) {
             myAttacker.Power *= 1f / ymC.myBuffInfo.Power;
             myBuffs.Remove(ymC);
             if (myBuffs.Count == 0) {

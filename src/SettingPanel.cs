@@ -116,7 +116,7 @@ public class SettingPanel : MonoBehaviour {
     /// </summary>
     public void Btn_ComeBackHome()
     {
-        StartCoroutine(Singleton<GameManager>.GetInstance.DestroyAll());
+        Singleton<GameManager>.GetInstance.StartCoroutine(Singleton<GameManager>.GetInstance.DestroyAll());
 
         Time.timeScale = 1;
         Singleton<GameManager>.GetInstance.gameState = GameState.NotGaming;

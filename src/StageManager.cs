@@ -25,6 +25,12 @@ public class StageManager : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
+        // Opened directly: SceneTest loads the game manager first, and it opens this stage again.
+        if (GameManager.GetInstance == null)
+        {
+            return;
+        }
+
         // Sets up the enemy nexus before the in-game info and HP bars are positioned.
         DoAddNexus();
 

@@ -140,8 +140,8 @@ public class StageSelectPanel : MonoBehaviour
     private void SetBonusStage()
     {
         int _playbleStageNumber = Singleton<ValueManager>.GetInstance.lastClearStageNumberSaver.GetValue();
-        // Bonus needs at least four cleared stages, since the pick starts at index 4.
-        if (_playbleStageNumber < 4)
+        // Bonus needs at least five cleared stages, since the pick starts at index 4 (stage 5).
+        if (_playbleStageNumber < 5)
         {
             return;
         }
@@ -154,7 +154,7 @@ public class StageSelectPanel : MonoBehaviour
         BounsPanel.gameObject.SetActive(true);
         int _bonusValue = 2;
         // The upper bound is exclusive, so only cleared stages from index 4 (stage 5) onward can
-        // be chosen; with exactly 4 cleared, index 4 is still returned.
+        // be chosen; with exactly 5 cleared, index 4 is returned.
         int _bonusStageNumber = Random.Range(4, _playbleStageNumber);
         myStageSelectButtons[_bonusStageNumber].isBonusStage = true;
         Singleton<GameManager>.GetInstance.BonusValue = _bonusValue;

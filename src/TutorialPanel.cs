@@ -60,7 +60,11 @@ public class TutorialPanel : MonoBehaviour
         DragIconTrf.position = StartTrf.position;
 
 
-        // Loops forever until OffTween kills it.
+        // Loops forever until OffTween kills it, or a new target replaces it.
+        if (hello != null)
+        {
+            hello.Kill(false);
+        }
         hello = DragIconTrf.DOAnchorPos(targetPosition, 1).SetLoops(-1);
     }
     #region ExplainPanel
