@@ -56,12 +56,8 @@ public class Tutorial01 : MonoBehaviour
 
         yield return new WaitForSeconds(0.5f);
 
-        // Same drop point as dragPosition: 8 units left of the player's nexus. A card already
-        // dragged gets no pointer.
-        if (Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[0].haveCardStack.Count > 0)
-        {
-            tmpTTP.SetTargetPosition(Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[0].haveCardStack[0].myImage.sprite, Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[0].haveCardStack[0].myTrf, Singleton<FiledObjectManager>.GetInstance.PlayerDestroyableUnitsInfo.Nexus.myTrf.position + Vector3.left * 8);
-        }
+        // Same drop point as dragPosition: 8 units left of the player's nexus.
+        DragIconOn(CardCategory.Unit, 0, Singleton<FiledObjectManager>.GetInstance.PlayerDestroyableUnitsInfo.Nexus.myTrf.position + Vector3.left * 8);
 
         while (true)
         {
@@ -137,11 +133,7 @@ public class Tutorial01 : MonoBehaviour
             }
         }
 
-        // A middle card already dragged gets no pointer.
-        if (Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[0].haveCardStack.Count > 1)
-        {
-            tmpTTP.SetTargetPosition(Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[0].haveCardStack[1].myImage.sprite, Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[0].haveCardStack[1].myTrf, Singleton<FiledObjectManager>.GetInstance.PlayerDestroyableUnitsInfo.Nexus.myTrf.position + Vector3.left * 8);
-        }
+        DragIconOn(CardCategory.Unit, 1, Singleton<FiledObjectManager>.GetInstance.PlayerDestroyableUnitsInfo.Nexus.myTrf.position + Vector3.left * 8);
 
         while (true)
         {
