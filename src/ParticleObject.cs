@@ -26,8 +26,8 @@ public class ParticleObject : MonoBehaviour
     }
 
     /// <summary>
-    /// Auto-returns to the pool once the particle stops, but only when activated with
-    /// isParticlePlaying true.
+    /// Auto-returns to the pool, scale reset to one, once the particle stops, but only when
+    /// activated with isParticlePlaying true.
     /// </summary>
     private void Update()
     {
@@ -35,7 +35,7 @@ public class ParticleObject : MonoBehaviour
         {
             if (!myParticle.isPlaying)
             {
-                DisableObject();
+                DisableObject(1f);
             }
         }
     }
