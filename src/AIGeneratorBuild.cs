@@ -65,12 +65,12 @@ public class AIGeneratorBuild : AIObject {
     }
 
     private void RandomEnemyGen(Vector3 GenPosition, int index) {
-        Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[0].DB_DropCardDatas.GetCardByIndexNumber((int)myGenInfos[index].GenColor, (int)myGenInfos[index].GenSize).MakeEnemyUnit(GenPosition, Level);
+        Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[(int)CardCategory.Unit].DB_DropCardDatas.GetCardByIndexNumber((int)myGenInfos[index].GenColor, (int)myGenInfos[index].GenSize).MakeEnemyUnit(GenPosition, Level);
     }
 
     public void EnemyGen(Vector3 GenPosition, ColorEnum Color ,int sizeLevel) {
         // Unlike RandomEnemyGen, GenPosition here is an offset from the building.
-        Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[0].DB_DropCardDatas.GetCardByIndexNumber((int)Color, sizeLevel).MakeEnemyUnit(transform.position + GenPosition, Level);
+        Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[(int)CardCategory.Unit].DB_DropCardDatas.GetCardByIndexNumber((int)Color, sizeLevel).MakeEnemyUnit(transform.position + GenPosition, Level);
     }
 
     public void StopCor() {
@@ -98,7 +98,7 @@ public class AIGeneratorBuild : AIObject {
     public override void SetLevel(int targetLevel) {
         AiUnitStatus buildStatus = Singleton<GameControllUIPanel>.GetInstance.GetBuildStatus(ColorEnum.Yellow);
         // HP always uses size multiplier index 1, whatever the building's size.
-        myDestroyableUnit.level1HP = buildStatus.Level1Hp * Singleton<GameControllUIPanel>.GetInstance.myPowerInformations.SizeMultiplePowers[1].multiplePower;
+        myDestroyableUnit.level1HP = buildStatus.Level1Hp * Singleton<GameControllUIPanel>.GetInstance.myPowerInformations.SizeMultiplePowers[(int)SizeEnum.middle].multiplePower;
         hpGrowthRate = buildStatus.HpGrowthRate;
         myDestroyableUnit.FullHP = myDestroyableUnit.level1HP * (1 + targetLevel * hpGrowthRate);
 

@@ -18,7 +18,7 @@ public class AIMaker : MonoBehaviour {
             Level = Singleton<GameManager>.GetInstance.loopEndStage;
         }
 
-        UnitInfo tmp = Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[1].DB_DropCardDatas.GetCardByIndexNumber((int)GenColor,(int)GenSize).TargetPoolManager.PopObject();
+        UnitInfo tmp = Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[(int)CardCategory.Build].DB_DropCardDatas.GetCardByIndexNumber((int)GenColor,(int)GenSize).TargetPoolManager.PopObject();
         tmp.ActiveObject(transform.position,false,null);
         // The level is set after the unit is activated, once its player or enemy side has been
         // set.

@@ -315,7 +315,7 @@ public class AINexus : AIObject
     // 정해진 위치에 정해진 색깔, 정해진 사이즈로 생성한다.
     public void EnemyGen(Vector3 GenPosition, ColorEnum Color, int sizeLevel)
     {
-       Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[0].DB_DropCardDatas.
+       Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[(int)CardCategory.Unit].DB_DropCardDatas.
            GetCardByIndexNumber((int)Color, sizeLevel).MakeEnemyUnit(GenPosition,myLevel);
     }
     public override void StopOn()

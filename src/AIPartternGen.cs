@@ -67,7 +67,7 @@ public class AIPartternGen : AIObject {
     }
 
     private void EnemyGen(Vector3 GenPosition, int index) {
-        Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[0].DB_DropCardDatas.GetCardByIndexNumber((int)myGenInfos[index].GenColor, (int)myGenInfos[index].GenSize).MakeEnemyUnit(GenPosition, Level);
+        Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[(int)CardCategory.Unit].DB_DropCardDatas.GetCardByIndexNumber((int)myGenInfos[index].GenColor, (int)myGenInfos[index].GenSize).MakeEnemyUnit(GenPosition, Level);
     }
 
     public void StopCor() {

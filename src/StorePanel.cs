@@ -154,7 +154,7 @@ public class StorePanel : MonoBehaviour
 			myUpgradePanel.FocusToGreen();
 			// Index 3 is the green card slot of the category. The same index is used for every
 			// category below.
-			myUpgradePanel.upgradeCardButtonPanels[(int)CardCategory.Unit].upgradeCardButtons[3].UnlockButton();
+			myUpgradePanel.upgradeCardButtonPanels[(int)CardCategory.Unit].upgradeCardButtons[(int)ColorEnum.Green].UnlockButton();
 		}
 	}
 
@@ -175,7 +175,7 @@ public class StorePanel : MonoBehaviour
 			myTitileUIPannel.SetUpgradeMode();
 			myTitileUIPannel.TitlePanelTween();
 			myUpgradePanel.FocusToGreen();
-			myUpgradePanel.upgradeCardButtonPanels[(int)CardCategory.Build].upgradeCardButtons[3].UnlockButton();
+			myUpgradePanel.upgradeCardButtonPanels[(int)CardCategory.Build].upgradeCardButtons[(int)ColorEnum.Green].UnlockButton();
 		}
 	}
 
@@ -197,7 +197,7 @@ public class StorePanel : MonoBehaviour
 			myTitileUIPannel.SetUpgradeMode();
 			myTitileUIPannel.TitlePanelTween();
 			myUpgradePanel.FocusToGreen();
-			myUpgradePanel.upgradeCardButtonPanels[(int)CardCategory.Skill].upgradeCardButtons[3].UnlockButton();
+			myUpgradePanel.upgradeCardButtonPanels[(int)CardCategory.Skill].upgradeCardButtons[(int)ColorEnum.Green].UnlockButton();
 		}
 	}
 
@@ -299,9 +299,9 @@ public class StorePanel : MonoBehaviour
 				myTitileUIPannel.SetUpgradeMode();
 				myTitileUIPannel.TitlePanelTween();
 				myUpgradePanel.FocusToGreen();
-				myUpgradePanel.upgradeCardButtonPanels[(int)CardCategory.Unit].upgradeCardButtons[3].UnlockButton();
-				myUpgradePanel.upgradeCardButtonPanels[(int)CardCategory.Build].upgradeCardButtons[3].UnlockButton();
-				myUpgradePanel.upgradeCardButtonPanels[(int)CardCategory.Skill].upgradeCardButtons[3].UnlockButton();
+				myUpgradePanel.upgradeCardButtonPanels[(int)CardCategory.Unit].upgradeCardButtons[(int)ColorEnum.Green].UnlockButton();
+				myUpgradePanel.upgradeCardButtonPanels[(int)CardCategory.Build].upgradeCardButtons[(int)ColorEnum.Green].UnlockButton();
+				myUpgradePanel.upgradeCardButtonPanels[(int)CardCategory.Skill].upgradeCardButtons[(int)ColorEnum.Green].UnlockButton();
 				Init();
 			}
 		});

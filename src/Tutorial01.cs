@@ -50,7 +50,7 @@ public class Tutorial01 : MonoBehaviour
 
         yield return new WaitForSeconds(2f);
 
-        Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[0].AddUnitCard(0, 0, false);
+        Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[(int)CardCategory.Unit].AddUnitCard(0, 0, false);
         // Paired with StopOffAll once the first card has been placed.
         Singleton<FiledObjectManager>.GetInstance.EnemyDestroyableUnitsInfo.StopOnAll();
 
@@ -107,14 +107,14 @@ public class Tutorial01 : MonoBehaviour
 
         Singleton<FiledObjectManager>.GetInstance.EnemyDestroyableUnitsInfo.StopOnAll();
 
-        Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[0].AddUnitCard(ColorEnum.Red, SizeEnum.small, false);
-        Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[0].AddUnitCard(ColorEnum.Yellow, SizeEnum.small, false);
-        Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[0].AddUnitCard(ColorEnum.Red, SizeEnum.small, false);
+        Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[(int)CardCategory.Unit].AddUnitCard(ColorEnum.Red, SizeEnum.small, false);
+        Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[(int)CardCategory.Unit].AddUnitCard(ColorEnum.Yellow, SizeEnum.small, false);
+        Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[(int)CardCategory.Unit].AddUnitCard(ColorEnum.Red, SizeEnum.small, false);
 
         // Cards 0 and 2 are locked so only the middle card can be dragged; the pointer below aims
         // at index 1.
-        Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[0].haveCardStack[0].isLock = true;
-        Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[0].haveCardStack[2].isLock = true;
+        Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[(int)CardCategory.Unit].haveCardStack[0].isLock = true;
+        Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[(int)CardCategory.Unit].haveCardStack[2].isLock = true;
 
         yield return new WaitForSeconds(0.5f);
 
@@ -155,7 +155,7 @@ public class Tutorial01 : MonoBehaviour
 
         // Unlocks the first card so it can be dragged next; the pointer below aims at stack index
         // 0.
-        Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[0].haveCardStack[0].isLock = false;
+        Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[(int)CardCategory.Unit].haveCardStack[0].isLock = false;
 
         yield return new WaitForSeconds(0.5f);
 
@@ -163,7 +163,7 @@ public class Tutorial01 : MonoBehaviour
 
         while (true)
         {
-            if (Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[0].haveCardStack.Count == 0)
+            if (Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[(int)CardCategory.Unit].haveCardStack.Count == 0)
             {
                 break;
             }
@@ -209,9 +209,7 @@ public class Tutorial01 : MonoBehaviour
 
         Singleton<FiledObjectManager>.GetInstance.EnemyDestroyableUnitsInfo.StopOnAll();
 
-        // DragIconOn reads unitCardSlots[(int)CardCategory.Build], so slot 1 must match that enum
-        // value.
-        Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[1].AddUnitCard(ColorEnum.Red, SizeEnum.small, false);
+        Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[(int)CardCategory.Build].AddUnitCard(ColorEnum.Red, SizeEnum.small, false);
 
         yield return new WaitForSeconds(0.5f);
 
@@ -219,7 +217,7 @@ public class Tutorial01 : MonoBehaviour
 
         while (true)
         {
-            if (Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[1].haveCardStack.Count == 0)
+            if (Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[(int)CardCategory.Build].haveCardStack.Count == 0)
             {
                 break;
             }
@@ -265,7 +263,7 @@ public class Tutorial01 : MonoBehaviour
 
         Singleton<FiledObjectManager>.GetInstance.EnemyDestroyableUnitsInfo.StopOnAll();
 
-        Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[2].AddUnitCard(ColorEnum.Red, SizeEnum.small, false);
+        Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[(int)CardCategory.Skill].AddUnitCard(ColorEnum.Red, SizeEnum.small, false);
 
         yield return new WaitForSeconds(0.5f);
 
@@ -275,7 +273,7 @@ public class Tutorial01 : MonoBehaviour
 
         while (true)
         {
-            if (Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[2].haveCardStack.Count == 0)
+            if (Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[(int)CardCategory.Skill].haveCardStack.Count == 0)
             {
                 // Enemies resume only once the skill card has been used.
                 Singleton<FiledObjectManager>.GetInstance.EnemyDestroyableUnitsInfo.StopOffAll();
@@ -295,9 +293,9 @@ public class Tutorial01 : MonoBehaviour
             }
 
             // The skill card is refilled each time it is used, until every enemy is gone.
-            if (Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[2].haveCardStack.Count == 0)
+            if (Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[(int)CardCategory.Skill].haveCardStack.Count == 0)
             {
-                Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[2].AddUnitCard(ColorEnum.Red, SizeEnum.small, false);
+                Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[(int)CardCategory.Skill].AddUnitCard(ColorEnum.Red, SizeEnum.small, false);
             }
 
             yield return null;

@@ -139,7 +139,7 @@ public class UnitCardSlot : MonoBehaviour {//포지션 구해서 넣기.
     public void CardMixCheck(int StartIndex) {
         int cardCount = haveCardStack.Count;
         for (int i = StartIndex; i < haveCardStack.Count; i++) {
-            if((i + 1) < cardCount && haveCardStack[i].unitSizeLevel != 2) {
+            if((i + 1) < cardCount && haveCardStack[i].unitSizeLevel != (int)SizeEnum.big) {
                 if (haveCardStack[i].isSameCard(haveCardStack[i + 1])) {
                     DoCardMix(i, i + 1);
                     break;
@@ -173,9 +173,9 @@ public class UnitCardSlot : MonoBehaviour {//포지션 구해서 넣기.
         for (int i = 0; i < DB_DropCardDatas.tmpArray.Length; i++)
         {
             if(i == DB_DropCardDatas.tmpArray.Length - 1)
-                AddUnitCard(DB_DropCardDatas.tmpArray[i], 0, true);
+                AddUnitCard(DB_DropCardDatas.tmpArray[i], (int)SizeEnum.small, true);
             else
-                AddUnitCard(DB_DropCardDatas.tmpArray[i], 0);
+                AddUnitCard(DB_DropCardDatas.tmpArray[i], (int)SizeEnum.small);
         }
     }
 

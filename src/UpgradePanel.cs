@@ -76,19 +76,19 @@ public class UpgradePanel : MonoBehaviour
 
             upgradeCardButtonPanels[i].coolTimeOriginNeedPrice = myPriceBalanceInfo.CoolTimeUpgradePriceBalance.Level1Price;
             upgradeCardButtonPanels[i].coolTimeUpgradeRate = myPriceBalanceInfo.CoolTimeUpgradePriceBalance.PriceGrowthRate;
-            if (i == 0)
+            if (i == (int)CardCategory.Unit)
             {
                 //유닛카드의
                 upgradeCardButtonPanels[i].cardOriginNeedPirce = myPriceBalanceInfo.UnitUpgradePriceBalance.Level1Price;
                 upgradeCardButtonPanels[i].cardUpgradeRate = myPriceBalanceInfo.UnitUpgradePriceBalance.PriceGrowthRate;
             }
-            else if (i == 1)
+            else if (i == (int)CardCategory.Build)
             {
                 //건설카드의 
                 upgradeCardButtonPanels[i].cardOriginNeedPirce = myPriceBalanceInfo.BuildUpgradePriceBalacance.Level1Price;
                 upgradeCardButtonPanels[i].cardUpgradeRate = myPriceBalanceInfo.BuildUpgradePriceBalacance.PriceGrowthRate;
             }
-            else if(i == 2)
+            else if(i == (int)CardCategory.Skill)
             {
                 //마법카드의 
                 upgradeCardButtonPanels[i].cardOriginNeedPirce = myPriceBalanceInfo.MagicUpgradePriceBalance.Level1Price;
