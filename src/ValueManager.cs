@@ -274,7 +274,7 @@ public class ValueManager : Singleton<ValueManager>
     /// </summary>
     public float GetGemPercantage(ColorEnum colorE)
     {
-        return 0.01f*(float)(GetGemValue(colorE)) + 1f;
+        return 0.01f*GetGemValue(colorE) + 1f;
     }
 
     public int GetGemValue(int colorN)
