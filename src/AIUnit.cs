@@ -34,7 +34,7 @@ public class AIUnit : AIObject {
     private float searchTime = 0.5f;
     public float AttackRadius = 1f;
     public float attackWaitTime = 1f;
-    private int ukgee;
+    private int nexusStuckCheckCount;
 
     private bool isStun;
     private ParticleObject TmpParticle;
@@ -257,17 +257,17 @@ public class AIUnit : AIObject {
                 }
                 if (isPlayerUnit) {
                     if (target == Singleton<FiledObjectManager>.GetInstance.EnemyDestroyableUnitsInfo.Nexus) {
-                        // ukgee counts these checks against the Nexus and resets only here. On the
-                        // fifth check (about 2.5 s at 0.5 s each) the unit goes back to Move.
-                        if (4 < ++ukgee) {
-                            ukgee = 0;
+                        // nexusStuckCheckCount counts these checks against the Nexus and resets only
+                        // here. On the fifth check (about 2.5 s at 0.5 s each) the unit goes back to Move.
+                        if (4 < ++nexusStuckCheckCount) {
+                            nexusStuckCheckCount = 0;
                             SetUnitStateMove();
                         }
                     }
                 } else {
                     if (target == Singleton<FiledObjectManager>.GetInstance.PlayerDestroyableUnitsInfo.Nexus) {
-                        if (4 < ++ukgee) {
-                            ukgee = 0;
+                        if (4 < ++nexusStuckCheckCount) {
+                            nexusStuckCheckCount = 0;
                             SetUnitStateMove();
                         }
                     }

@@ -11,16 +11,16 @@ public class DamageFontPoolManager : MonoBehaviour
     /// empty; the pool never refuses.
     /// </summary>
     public DamageFont PopObject() {
-        DamageFont tmpLine;
+        DamageFont tmpFont;
         if (poolList.Count == 0) {
             GameObject t = Instantiate(poolObject.gameObject);
-            tmpLine = t.GetComponent<DamageFont>();
-            tmpLine.transform.SetParent(transform);
+            tmpFont = t.GetComponent<DamageFont>();
+            tmpFont.transform.SetParent(transform);
         } else {
-            tmpLine = poolList[0];
+            tmpFont = poolList[0];
             poolList.RemoveAt(0);
         }
-        return tmpLine;
+        return tmpFont;
     }
 
     /// <summary>

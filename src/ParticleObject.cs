@@ -41,12 +41,12 @@ public class ParticleObject : MonoBehaviour
     }
 
     /// <summary>
-    /// When tmpBool is false, Update never recycles the object, so the caller must call
+    /// When autoReturn is false, Update never recycles the object, so the caller must call
     /// DisableObject itself.
     /// </summary>
-    public void ActiveObject(Vector3 Position, Transform parent = null, bool tmpBool = true)
+    public void ActiveObject(Vector3 Position, Transform parent = null, bool autoReturn = true)
     {
-        isParticlePlaying = tmpBool;
+        isParticlePlaying = autoReturn;
 
         if (parent != null)
         {

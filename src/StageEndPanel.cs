@@ -407,11 +407,11 @@ public class StageEndPanel : MonoBehaviour
 
     }
     /// <summary>
-    /// index is the number of icons sent; each uses that colour's pool entry in turn.
+    /// iconCount is the number of icons sent; each uses that colour's pool entry in turn.
     /// </summary>
-    private void JamFly(ColorEnum ColorE, int index, RectTransform pivotTrf)
+    private void JamFly(ColorEnum ColorE, int iconCount, RectTransform pivotTrf)
     {
-        for (int i = 0; i < index; i++)
+        for (int i = 0; i < iconCount; i++)
         {
             GoJam(ColorE, JamUis[(int)ColorE].JamPools[i], pivotTrf);
         }
@@ -429,12 +429,12 @@ public class StageEndPanel : MonoBehaviour
 
         // Rotation and scale last as long as the move: distance divided by flySpeed. The move is
         // speed-based, so its duration argument is read as units per second.
-        float speedValue = Vector2.Distance(JamUis[colorN].FramJamIconTrf.position, BoltTrf.position) / flySpeed;
+        float flyDuration = Vector2.Distance(JamUis[colorN].FramJamIconTrf.position, BoltTrf.position) / flySpeed;
 
         float tmpDelay = Random.Range(0f, .5f);
 
-        BoltTrf.DOLocalRotate(Vector3.zero, speedValue).SetDelay(0.3f + tmpDelay).SetEase(easeType);
-        BoltTrf.DOScale(Vector3.one, speedValue).SetDelay(0.3f + tmpDelay).SetEase(easeType);
+        BoltTrf.DOLocalRotate(Vector3.zero, flyDuration).SetDelay(0.3f + tmpDelay).SetEase(easeType);
+        BoltTrf.DOScale(Vector3.one, flyDuration).SetDelay(0.3f + tmpDelay).SetEase(easeType);
         BoltTrf.DOMove(JamUis[colorN].FramJamIconTrf.position, flySpeed).SetSpeedBased(true).SetEase(easeType).SetDelay(0.3f + tmpDelay).OnComplete(
 
             ()=> {

@@ -85,32 +85,32 @@ public class StageSelectPanel : MonoBehaviour
 
     private void StageButtonsSet()
     {
-        int _i = Singleton<ValueManager>.GetInstance.lastClearStageNumberSaver.GetValue();
+        int _lastClearStageNumber = Singleton<ValueManager>.GetInstance.lastClearStageNumberSaver.GetValue();
 
         for (int _j = 0; _j < myTutorialStageSelectButtons.Length; _j++)
         {
             myTutorialStageSelectButtons[_j].ActiveButtonWithClearInfomation();
         }
         // Every stage below the saved clear number is cleared and shows its stars.
-        for (int _j = 0; _j < _i; _j++)
+        for (int _j = 0; _j < _lastClearStageNumber; _j++)
         {
             myStageSelectButtons[_j].ActiveButtonWithClearInfomation();
         }
         // The saved number is also the index of the next unplayed stage; when all stages are
         // cleared it equals the length, so the last stage is selected instead. With an empty array
         // this branch indexes -1.
-        if (_i < myStageSelectButtons.Length)
+        if (_lastClearStageNumber < myStageSelectButtons.Length)
         {
-            myStageSelectButtons[_i].ActiveButtonLastStage();
-            myStageSelectButtons[_i].SelectButton();
+            myStageSelectButtons[_lastClearStageNumber].ActiveButtonLastStage();
+            myStageSelectButtons[_lastClearStageNumber].SelectButton();
         }
         else
         {
-            myStageSelectButtons[_i - 1].SelectButton();
+            myStageSelectButtons[_lastClearStageNumber - 1].SelectButton();
         }
         // With no regular stage cleared and the bonus jam not yet taken, the first tutorial stage
         // without stars overrides the selection.
-        if (_i == 0)
+        if (_lastClearStageNumber == 0)
         {
             if(!Singleton<ValueManager>.GetInstance.GetBonusJam.GetValue())
             {

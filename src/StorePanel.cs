@@ -220,15 +220,15 @@ public class StorePanel : MonoBehaviour
 	}
 
 	/// <summary>
-	/// index is both the amount granted and the number of pooled icons animated. JamPools of that
-	/// color must hold at least index entries (10 for the gem packs).
+	/// amount is both the amount granted and the number of pooled icons animated. JamPools of that
+	/// color must hold at least amount entries (10 for the gem packs).
 	/// </summary>
-	void JamFly(ColorEnum ColorE, int index, RectTransform pivotTrf ,bool tmp = true)
+	void JamFly(ColorEnum ColorE, int amount, RectTransform pivotTrf ,bool tmp = true)
 	{
 		// The value is granted immediately. Only the on-screen counter waits for the animation.
-		ValueManager.GetInstance.GemPlus(ColorE,index);
+		ValueManager.GetInstance.GemPlus(ColorE,amount);
 		
-		for (int i = 0; i < index; i++)
+		for (int i = 0; i < amount; i++)
 		{
 			if(tmp)
 				GoJam(ColorE,JamUis[(int)ColorE].JamPools[i],pivotTrf);

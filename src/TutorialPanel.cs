@@ -13,7 +13,7 @@ public class TutorialPanel : MonoBehaviour
     public Image DragIconImg;
     Vector2 targetPosition;
     bool isDragModeOn;
-    Tween hello;
+    Tween dragTween;
 
     #endregion
 
@@ -34,9 +34,9 @@ public class TutorialPanel : MonoBehaviour
     /// </summary>
     public void OffTween()
     {
-        if (hello != null && hello.IsPlaying())
+        if (dragTween != null && dragTween.IsPlaying())
         {
-            hello.Kill(false);
+            dragTween.Kill(false);
         }
         DragIconImg.gameObject.SetActive(false);
     }
@@ -61,11 +61,11 @@ public class TutorialPanel : MonoBehaviour
 
 
         // Loops forever until OffTween kills it, or a new target replaces it.
-        if (hello != null)
+        if (dragTween != null)
         {
-            hello.Kill(false);
+            dragTween.Kill(false);
         }
-        hello = DragIconTrf.DOAnchorPos(targetPosition, 1).SetLoops(-1);
+        dragTween = DragIconTrf.DOAnchorPos(targetPosition, 1).SetLoops(-1);
     }
     #region ExplainPanel
     public void ExplainPanelOn()

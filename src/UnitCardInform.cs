@@ -93,11 +93,11 @@ public struct DropCardColors
     }
 
     /// <summary>
-    /// cardColorNumber is an equip slot here, translated to its color before lookup.
+    /// equipSlotIndex is an equip slot, translated to its color before lookup.
     /// </summary>
-    public UnitCard GetEquipCardByIndexNumber(int cardColorNumber, int cardSizeValue)
+    public UnitCard GetEquipCardByIndexNumber(int equipSlotIndex, int cardSizeValue)
     {
-        return colorContentsInfos[equipCardNumbers[cardColorNumber]].SameColorCardSizeArray[cardSizeValue];
+        return colorContentsInfos[equipCardNumbers[equipSlotIndex]].SameColorCardSizeArray[cardSizeValue];
     }
     #endregion
 

@@ -10,16 +10,16 @@ public class UnitPoolManager : MonoBehaviour
     /// Reuses the oldest pooled unit first; instantiates only when the pool is empty.
     /// </summary>
     public UnitInfo PopObject() {
-        UnitInfo tmpLine;
+        UnitInfo result;
         if (poolList.Count == 0) {
             GameObject t = Instantiate(poolObject.gameObject);
-            tmpLine = t.GetComponent<UnitInfo>();
-            tmpLine.transform.SetParent(transform);
+            result = t.GetComponent<UnitInfo>();
+            result.transform.SetParent(transform);
         } else {
-            tmpLine = poolList[0];
+            result = poolList[0];
             poolList.RemoveAt(0);
         }
-        return tmpLine;
+        return result;
     }
 
     /// <summary>

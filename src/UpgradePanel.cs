@@ -116,10 +116,10 @@ public class UpgradePanel : MonoBehaviour
         changingCardColorIndex = (int)cardColor;
 
         //색깔은 인덱스로 처리한다.
-        int[] someInt = Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[cardCategoryIndex].DB_DropCardDatas.equipCardNumbers;
-        for (int i = 0; i < someInt.Length; i++)
+        int[] equippedColors = Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[cardCategoryIndex].DB_DropCardDatas.equipCardNumbers;
+        for (int i = 0; i < equippedColors.Length; i++)
         {
-            upgradeCardButtonPanels[cardCategoryIndex].upgradeCardButtons[someInt[i]].ChangeButtonImageOn();
+            upgradeCardButtonPanels[cardCategoryIndex].upgradeCardButtons[equippedColors[i]].ChangeButtonImageOn();
         }
     }
 
@@ -129,10 +129,10 @@ public class UpgradePanel : MonoBehaviour
     /// </summary>
     public void SetEquipCards(int cardCategoryIndex)
     {
-        int[] someInt = Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[cardCategoryIndex].DB_DropCardDatas.equipCardNumbers;
-        for (int i = 0; i < someInt.Length; i++)
+        int[] equippedColors = Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[cardCategoryIndex].DB_DropCardDatas.equipCardNumbers;
+        for (int i = 0; i < equippedColors.Length; i++)
         {
-            upgradeCardButtonPanels[cardCategoryIndex].upgradeCardButtons[someInt[i]].SetEquipOn();
+            upgradeCardButtonPanels[cardCategoryIndex].upgradeCardButtons[equippedColors[i]].SetEquipOn();
         }
     }
 

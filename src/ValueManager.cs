@@ -176,18 +176,18 @@ public class ValueManager : Singleton<ValueManager>
     /// </summary>
     public bool CheckStageFirst(int StageNumber)
     {
-        bool a = ObscuredPrefs.GetBool(FirstTrySaverName + StageNumber);
-        if(a == false)
+        bool triedBefore = ObscuredPrefs.GetBool(FirstTrySaverName + StageNumber);
+        if(triedBefore == false)
             ObscuredPrefs.SetBool(FirstTrySaverName + StageNumber, true);
-        return a;
+        return triedBefore;
     }
 
     public bool CheckTutorialStageFirst(int StageNumber)
     {
-        bool a = ObscuredPrefs.GetBool(FirstTutorialTrySaverName + StageNumber);
-        if (a == false)
+        bool triedBefore = ObscuredPrefs.GetBool(FirstTutorialTrySaverName + StageNumber);
+        if (triedBefore == false)
             ObscuredPrefs.SetBool(FirstTutorialTrySaverName + StageNumber, true);
-        return a;
+        return triedBefore;
     }
 
     /// <summary>
