@@ -11,16 +11,16 @@ public class DamageFontPoolManager : MonoBehaviour
     /// empty; the pool never refuses.
     /// </summary>
     public DamageFont PopObject() {
-        DamageFont tmpFont;
+        DamageFont result;
         if (poolList.Count == 0) {
             GameObject t = Instantiate(poolObject.gameObject);
-            tmpFont = t.GetComponent<DamageFont>();
-            tmpFont.transform.SetParent(transform);
+            result = t.GetComponent<DamageFont>();
+            result.transform.SetParent(transform);
         } else {
-            tmpFont = poolList[0];
+            result = poolList[0];
             poolList.RemoveAt(0);
         }
-        return tmpFont;
+        return result;
     }
 
     /// <summary>

@@ -152,8 +152,6 @@ public class StorePanel : MonoBehaviour
 			myTitileUIPannel.SetUpgradeMode();
 			myTitileUIPannel.TitlePanelTween();
 			myUpgradePanel.FocusToGreen();
-			// Index 3 is the green card slot of the category. The same index is used for every
-			// category below.
 			myUpgradePanel.upgradeCardButtonPanels[(int)CardCategory.Unit].upgradeCardButtons[(int)ColorEnum.Green].UnlockButton();
 		}
 	}

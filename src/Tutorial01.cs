@@ -50,7 +50,7 @@ public class Tutorial01 : MonoBehaviour
 
         yield return new WaitForSeconds(2f);
 
-        Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[(int)CardCategory.Unit].AddUnitCard(0, 0, false);
+        Singleton<GameControllUIPanel>.GetInstance.unitCardSlots[(int)CardCategory.Unit].AddUnitCard(ColorEnum.Red, SizeEnum.small, false);
         // Paired with StopOffAll once the first card has been placed.
         Singleton<FiledObjectManager>.GetInstance.EnemyDestroyableUnitsInfo.StopOnAll();
 
